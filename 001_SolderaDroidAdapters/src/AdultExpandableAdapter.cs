@@ -1,0 +1,192 @@
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using Android.Views;
+using Android.App;
+using Android.Widget;
+using System;
+using Soldera.Models.Phs;
+using Soldera.Droid.Activities.Propertie;
+using Soldera.SA.PHSA;
+using Android.Support.V7.App;
+
+namespace Soldera.Droid.Adapters
+{
+    /// <summary>
+    /// Expandable list of adult residents: the group shows the full name, and the one child holds
+    /// the edit form with a gender spinner and a delete button.
+    /// </summary>
+    class AdultExpandableAdapter : BaseExpandableListAdapter
+    {
+        Context context;
+        List<Resident> listGroup;
+        Activity _activity;
+        EditText textname;
+        EditText textsurname;
+        EditText textdocument;
+        EditText textage;
+        EditText textphone;
+        Spinner gendertype;
+        Resident info = new Resident();
+
+
+        public AdultExpandableAdapter(Activity activity, List<Resident> listGroup)
+        {
+            this._activity = activity;
+            this.listGroup = listGroup;
+        }
+
+        public override Java.Lang.Object GetChild(int groupPosition, int childPosition)
+        {
+            return null;
+        }
+        public override long GetChildId(int groupPosition, int childPosition)
+        {
+            return childPosition;
+        }
+        public override int GetChildrenCount(int groupPosition)
+        {
+            return 1;
+        }
+        public override View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent)
+        {
+            Spinner Spinner;
+            var listItem = listGroup[groupPosition];
+            // info is overwritten with the row inflated last. Spinner changes, edits and deletes
+            // all apply to that resident.
+            info = listItem;
+            View view = _activity.LayoutInflater.Inflate(Resource.Layout.ExpandableListAdults, parent, false);
+            Spinner = view.FindViewById<Spinner>(Resource.Id.sGenderA);
+            // The handler is attached before SetSelection, so the initial selection writes the
+            // current gender back into info.
+            Spinner.ItemSelected += spinnerAdult_IteSelected;
+            var Adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.genderType, Android.Resource.Layout.SimpleSpinnerItem);
+            Adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
+            Spinner.Adapter = Adapter;
+            // Gender values are one-based and positions zero-based: MALE at position 0 means its
+            // value is 1. A value of 0 gives -1.
+            Spinner.SetSelection((int)info.GenderType - 1);
+            ImageButton Edit = view.FindViewById<ImageButton>(Resource.Id.btNameE);
+            ImageButton Delete = view.FindViewById<ImageButton>(Resource.Id.btDeleteE);
+            textname = view.FindViewById<EditText>(Resource.Id.tNameA);
+            textsurname = view.FindViewById<EditText>(Resource.Id.tSurnamesA);
+            textdocument = view.FindViewById<EditText>(Resource.Id.tDocumentA);
+            textage = view.FindViewById<EditText>(Resource.Id.tAgeA);
+            textphone = view.FindViewById<EditText>(Resource.Id.tPhoneA);
+            textname.Text = listItem.Name;
+            textsurname.Text = listItem.Surname;
+            textdocument.Text = listItem.Document;
+            textage.Text = listItem.Age.ToString();
+            textphone.Text = listItem.Phone;
+            Edit.Click += EditAdult_Click;
+            Delete.Click += DeleteAdult_Click;
+            return view;
+        }
+
+        /// <summary>
+        /// Position order must match the genderType array: 0 male, 1 female, 2 other. Other
+        /// positions leave info unchanged.
+        /// </summary>
+        private void spinnerAdult_IteSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+        {
+            var SpinnerAdultType = sender as Spinner;
+            switch (e.Position)
+            {
+                case 0:
+                    info.GenderType = GenderType.MALE;
+                    break;
+                case 1:
+                    info.GenderType = GenderType.FEMALE;
+                    break;
+                case 2:
+                    info.GenderType = GenderType.OTHER;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Confirmation dialog, because removing a resident is not reversible. Deletion runs only
+        /// from the "Eliminar" button.
+        /// </summary>
+        private void DeleteAdult_Click(object sender, EventArgs e)
+        {
+            Android.Support.V7.App.AlertDialog.Builder b = new Android.Support.V7.App.AlertDialog.Builder(_activity);
+            b.SetTitle("Esta seguro!");
+            b.SetMessage("Al eliminar el residente la información no se puede recuperar");
+            b.SetNeutralButton("Eliminar", delegate
+            {
+                Delete();
+            });
+            b.Show();
+        }
+
+        private async void Delete()
+        {
+            var api = new ResidentsServiceAccess(SolderaApp.PHAPIURL)
+            {
+                AuthToken = SolderaApp.ServiceAppSecret
+            };
+            var request = await api.DeleteResident(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
+            // Feedback and the reload only on a successful result.
+            if(request.Result)
+            {
+                Toast.MakeText(_activity, "Se elimino el residente", ToastLength.Long).Show();
+                _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
+            }
+                
+        }
+
+        private async void EditAdult_Click(object sender, EventArgs e)
+        {
+            info.Name = textname.Text;
+            info.Surname = textsurname.Text;
+            info.Document = textdocument.Text;
+            // Age is parsed as Int16. Empty or non-numeric text throws, and nothing in this async
+            // void handler catches it.
+            info.Age = Convert.ToInt16(textage.Text);
+            info.Phone = textphone.Text;
+            var api = new ResidentsServiceAccess(SolderaApp.PHAPIURL)
+            {
+                AuthToken = SolderaApp.ServiceAppSecret
+            };
+            // Shown before the request completes. Edit failures are never reported to the user.
+            Toast.MakeText(_activity, "Se edito el residente", ToastLength.Long).Show();
+            _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
+            // Uses the first resident record's PhId. This throws if there are no records.
+            var request = await api.EditResident(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
+        }
+
+        public override Java.Lang.Object GetGroup(int groupPosition)
+        {
+            return null;
+        }
+        public override long GetGroupId(int groupPosition)
+        {
+            return groupPosition;
+        }
+        public override View GetGroupView(int groupPosition, bool isExpanded, View convertView, ViewGroup parent)
+        {
+            TextView txtTitle;
+            View view = _activity.LayoutInflater.Inflate(Resource.Layout.List2, parent, false);
+            var listItem = listGroup[groupPosition];
+            txtTitle = view.FindViewById<TextView>(Resource.Id.lbNames);
+            txtTitle.Text = listItem.Name + " " + listItem.Surname;
+            return view;
+        }
+        public override bool IsChildSelectable(int groupPosition, int childPosition)
+        {
+            return true;
+        }
+
+        public override int GroupCount
+        {
+            get { return listGroup.Count; }
+        }
+
+        public override bool HasStableIds
+        {
+            get { return false; }
+        }
+
+    }
+}

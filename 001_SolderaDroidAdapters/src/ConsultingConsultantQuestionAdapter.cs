@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Support.V7.App;
+using Android.Views;
+using Android.Widget;
+using Soldera.Models.Consulting;
+
+namespace Soldera.Droid.Adapters
+{
+	/// <summary>
+	/// Consultant's question list. The bar colour reflects the answer state.
+	/// </summary>
+	public class ConsultingConsultantQuestionAdapter : BaseAdapter
+	{
+		List<ConsultingQuestion> lstQuestions;
+		Activity _activity;
+
+		public ConsultingConsultantQuestionAdapter(Activity activity, List<ConsultingQuestion> questions)
+		{
+			_activity = activity;
+			lstQuestions = questions;
+		}
+
+		public override int Count
+		{
+			get
+			{
+				return lstQuestions.Count;
+			}
+		}
+
+		public override Java.Lang.Object GetItem(int position)
+		{
+			return null;
+		}
+		public ConsultingQuestion GetItemPorIndex(int position)
+		{
+			return lstQuestions[position];
+		}
+
+		public override View GetView(int position, View convertView, ViewGroup parent)
+		{
+			View item = _activity.LayoutInflater.Inflate(Resource.Layout.consulting_answer_item, parent, false);
+			var question = lstQuestions[position];
+
+			item.FindViewById<TextView>(Resource.Id.txtLastQuestionConsultingProffesion).Text = question.ConsultingProfession.Name;
+			// The date is appended using its default ToString format.
+			item.FindViewById<TextView>(Resource.Id.txtMostRecentQuestion).Text = question.Question + " " + question.Date;
+			// NoAnswer and IncompleteAnswer show red, and Answered shows green. Any other state
+			// keeps the layout's default bar.
+			switch (question.State)
+			{
+				case ConsultingQuestionStates.NoAnswer:
+				case ConsultingQuestionStates.IncompleteAnswer:
+					item.FindViewById<FrameLayout>(Resource.Id.bar).SetBackgroundResource(Resource.Drawable.bg_red_gradient);
+					break;
+				case ConsultingQuestionStates.Answered:
+					item.FindViewById<FrameLayout>(Resource.Id.bar).SetBackgroundResource(Resource.Drawable.bg_green_gradient);
+					break;
+			}
+			return item;
+		}
+
+		public override long GetItemId(int position)
+		{
+			return 0;
+		}
+
+		public override void NotifyDataSetChanged()
+		{
+			ActualizarMensajes();
+		}
+		public void ActualizarMensajes()
+		{
+			_activity.RunOnUiThread(() => {
+
+				base.NotifyDataSetChanged();
+			});
+		}
+	}
+}

@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+using Soldera.SA.PHSA;
+using Soldera.Models.Phs;
+using static Android.Widget.AdapterView;
+using Soldera.Models.Requests;
+using Soldera.Droid.Activities.Propertie;
+using Android.Support.V7.App;
+using AlertDialog = Android.Support.V7.App.AlertDialog;
+
+namespace Soldera.Droid.Adapters
+{
+    /// <summary>
+    /// Expandable list of domestic staff; each group row shows a name and its single child is an
+    /// editable form for that person.
+    /// </summary>
+    class MaidExpandableAdapter : BaseExpandableListAdapter
+    {
+        Context context;
+        List<Resident> listGroup;
+        Activity _activity;
+        EditText textname, textsurname, textdocument, textage, textphone;
+        Spinner gendertype;
+        /// <summary>
+        /// Person the handlers act on; replaced on every child build, so it is the last one
+        /// rendered, not necessarily the one tapped.
+        /// </summary>
+        Resident info = new Resident();
+        public MaidExpandableAdapter(Activity activity, List<Resident> listGroup)
+        {
+            this._activity = activity;
+            this.listGroup = listGroup;
+        }
+
+        public override Java.Lang.Object GetChild(int groupPosition, int childPosition)
+        {
+            return null;
+        }
+        public override long GetChildId(int groupPosition, int childPosition)
+        {
+            return childPosition;
+        }
+        public override int GetChildrenCount(int groupPosition)
+        {
+            return 1;
+        }
+        public override View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent)
+        {
+            var spinner = gendertype;
+            var item = listGroup[groupPosition];
+            // Assigns the list entry itself, so edits and spinner choices change the object held
+            // in listGroup.
+            info = item;
+            var maid = _activity.LayoutInflater.Inflate(Resource.Layout.row_maid, parent, false);
+            spinner = maid.FindViewById<Spinner>(Resource.Id.spinnermaid);
+            spinner.ItemSelected += spinnerMaid_IteSelected;
+            var adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.propertiesGenderTypes, Android.Resource.Layout.SimpleSpinnerItem);
+            adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
+            spinner.Adapter = adapter;
+            // Spinner position equals the GenderType value minus one, matching the order of
+            // propertiesGenderTypes.
+            spinner.SetSelection((int)info.GenderType - 1);
+            var editMaid = maid.FindViewById<ImageButton>(Resource.Id.btnMaidEdit);
+            var edit_Maid = maid.FindViewById<ImageButton>(Resource.Id.btnMaidEdit);
+            var deleteMaid = maid.FindViewById<ImageButton>(Resource.Id.btnMaidDelete);
+            // Shared fields are overwritten per child build; the edit handler reads the form
+            // inflated most recently.
+            textname = maid.FindViewById<EditText>(Resource.Id.maidName);
+            textsurname = maid.FindViewById<EditText>(Resource.Id.maidSurname);
+            textdocument = maid.FindViewById<EditText>(Resource.Id.maidDocument);
+            textage = maid.FindViewById<EditText>(Resource.Id.maidAge);
+            textphone = maid.FindViewById<EditText>(Resource.Id.maidPhone);
+            this.info = item;
+            this.textname.Text = item.Name;
+            this.textsurname.Text = item.Surname;
+            this.textdocument.Text = item.Document;
+            this.textage.Text = item.Age.ToString();
+            this.textphone.Text = item.Phone;
+            // The view is newly inflated each time, so each button gets one fresh handler per
+            // build.
+            edit_Maid.Click += EditMaid_Click;
+            deleteMaid.Click += DeleteMaid_CLick;
+            return maid;
+        }
+
+        void spinnerMaid_IteSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+        {
+            Spinner spinner = (Spinner)sender;
+            switch (e.Position)
+            {
+                case 0:
+                    // Positions 0 to 2 must follow the propertiesGenderTypes array order; any
+                    // other position leaves the value unchanged.
+                    info.GenderType = Models.Phs.GenderType.Female;
+                    break;
+                case 1:
+                    info.GenderType = Models.Phs.GenderType.Male;
+                    break;
+                case 2:
+                    info.GenderType = Models.Phs.GenderType.Undefined;
+                    break;
+            }
+        }
+        void DeleteMaid_CLick(object sender, EventArgs e)
+        {
+            AlertDialog.Builder dialog = new AlertDialog.Builder(_activity);
+            dialog.SetTitle("Esta seguro!");
+            dialog.SetMessage("Al eliminar el residente la información no se puede recuperar");
+            dialog.SetNeutralButton("Eliminar", delegate { Delete(); });
+            dialog.Show();
+        }
+        async void Delete()
+        {
+
+            APIResponse<bool> docResponse;
+            var resServAcc = new ResidentsServiceAccess(SolderaApp.PHAPIURL)
+            {
+                AuthToken = SolderaApp.ServiceAppSecret
+            };
+
+            APIResponse<bool> docResidents =
+                await resServAcc.DeleteResident(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
+
+            docResponse = docResidents;
+            if (docResponse.Result)
+            {
+                Toast.MakeText(_activity, "Se elimino el residente", ToastLength.Short).Show();
+                // Navigates back to the properties screen with request code 3 only when deletion
+                // succeeds.
+                _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
+            }
+
+        }
+        async void EditMaid_Click(object sender, EventArgs e)
+        {
+            info.Name = this.textname.Text;
+            info.Surname = this.textsurname.Text;
+            info.Document = this.textdocument.Text;
+            // Age text must parse as a 16-bit integer; empty or non-numeric input throws here
+            // before any request is sent.
+            info.Age = Convert.ToInt16(textage.Text);
+            info.Phone = this.textphone.Text;
+
+            var resServAcc = new ResidentsServiceAccess(SolderaApp.PHAPIURL)
+            {
+                AuthToken = SolderaApp.ServiceAppSecret
+            };
+            // Confirmation and navigation come before the awaited edit call, whose result is
+            // ignored.
+            Toast.MakeText(_activity, "Se edito el residente", ToastLength.Short).Show();
+            _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
+
+            APIResponse<bool> docResponse;
+            APIResponse<bool> docResidents =
+                await resServAcc.EditResident(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
+
+            docResponse = docResidents;
+
+        }
+        public override Java.Lang.Object GetGroup(int groupPosition)
+        {
+            return null;
+        }
+        public override long GetGroupId(int groupPosition)
+        {
+            return groupPosition;
+        }
+        public override View GetGroupView(int groupPosition, bool isExpanded, View convertView, ViewGroup parent)
+        {
+            var group = _activity.LayoutInflater.Inflate(Resource.Layout.row_maids, parent, false);
+            var item = listGroup[groupPosition];
+            TextView nameMaid = group.FindViewById<TextView>(Resource.Id.txt_name);
+            nameMaid.Text = item.Name + " " + item.Surname;
+            return group;
+        }
+        public override bool IsChildSelectable(int groupPosition, int childPosition)
+        {
+            return true;
+        }
+
+        public override int GroupCount
+        {
+            get
+            {
+                return listGroup.Count;
+            }
+        }
+        public override bool HasStableIds
+        {
+            get
+            {
+                return false;
+            }
+        }
+    }
+}

@@ -1,0 +1,218 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Provider;
+using Android.Runtime;
+using Android.Support.V7.App;
+using Android.Views;
+using Android.Widget;
+using Soldera.Droid.Activities.Propertie;
+using Soldera.Models.Phs;
+using Soldera.Models.Requests;
+
+namespace Soldera.Droid.Adapters
+{
+	/// <summary>
+	/// Expandable list of residents. Each group is a name header, and its only child is an edit
+	/// card for that same resident.
+	/// </summary>
+	internal class OldAdultExpandableAdapter : BaseExpandableListAdapter
+	{
+		private Context context;
+		private List<Resident> listGroup;
+		private Activity _activity;
+		private EditText textname, textsurname, textdocument, textage, textphone;
+		Spinner gendertype;
+		/// <summary>
+		/// Holds the resident that GetChildView bound most recently. The spinner, edit and delete
+		/// handlers all act on this object, so they apply to whichever child card was inflated
+		/// last.
+		/// </summary>
+		Resident info = new Resident();
+
+		public OldAdultExpandableAdapter(Activity activity, List<Resident> listGroup)
+		{
+			_activity = activity;
+			this.listGroup = listGroup;
+		}
+
+		public override Java.Lang.Object GetChild(int groupPosition, int childPosition)
+		{
+			return null;
+		}
+
+		public override long GetChildId(int groupPosition, int childPosition)
+		{
+			return childPosition;
+		}
+
+		public override int GetChildrenCount(int groupPosition)
+		{
+			// Every group has exactly one child, which is the edit card.
+			return 1;
+		}
+
+		public override View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent)
+		{
+			var item = listGroup[groupPosition];
+			// info points at the list element itself, so spinner and edit changes are written
+			// straight into listGroup.
+			info = item;
+			// A new view is inflated on each call and convertView is ignored, so each card gets
+			// exactly one set of handlers.
+			View v = _activity.LayoutInflater.Inflate(Resource.Layout.oldAdultEditCardV, parent, false);
+			gendertype = v.FindViewById<Spinner>(Resource.Id.spinnerGenderType);
+			gendertype.ItemSelected += spinnerOldAdult_IteSelected;
+			var adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.genderTypes, Android.Resource.Layout.SimpleSpinnerItem);
+			adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
+			gendertype.Adapter = adapter;
+			// GenderType is read as 1-based while spinner positions are 0-based. A value of 1
+			// selects position 0, and 3 selects position 2. The genderTypes array order must match
+			// the enum order.
+			gendertype.SetSelection((int)info.GenderType - 1);
+
+			ImageButton edit = v.FindViewById<ImageButton>(Resource.Id.btnEditResident);
+			ImageButton delete = v.FindViewById<ImageButton>(Resource.Id.btnDeleteResident);
+			textname = v.FindViewById<EditText>(Resource.Id.txtNameOldAdult);
+			textsurname = v.FindViewById<EditText>(Resource.Id.txtSurnameOldAdult);
+			textdocument = v.FindViewById<EditText>(Resource.Id.txtIDOldAdult);
+			textage = v.FindViewById<EditText>(Resource.Id.txtAgeOldAdult);
+			textphone = v.FindViewById<EditText>(Resource.Id.txtPhoneOldAdult);
+
+			textname.Text = item.Name;
+			textsurname.Text = item.Surname;
+			textdocument.Text = item.Document;
+			textage.Text = item.Age.ToString();
+			textphone.Text = item.Phone;
+
+			edit.Click += editClick_Resident;
+			delete.Click += deleteCLick_Resident;
+
+			return v;
+		}
+
+		void deleteCLick_Resident(object sender, EventArgs e)
+		{
+			Android.Support.V7.App.AlertDialog.Builder alertDelete = new Android.Support.V7.App.AlertDialog.Builder(_activity);
+			alertDelete.SetTitle("Esta seguro!");
+			alertDelete.SetMessage("Al eliminar el residente la información no se puede recuperar");
+			alertDelete.SetNeutralButton("Eliminar", (c, ev) =>
+			{
+				Delete();
+
+			});
+			alertDelete.Show();
+		}
+
+		/// <summary>
+		/// Deletes info from the current user's first property. On success it shows a toast and
+		/// opens PropertiesActivity with request code 3. A false result does nothing.
+		/// </summary>
+		private async void Delete()
+		{
+			var propertymodel = new Soldera.SA.PHSA.ResidentsServiceAccess(SolderaApp.PHAPIURL)
+			{
+				AuthToken = SolderaApp.ServiceAppSecret
+			};
+			//Result
+			var result = await propertymodel.DeleteResident(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
+
+			if (result.Result)
+			{
+				Toast.MakeText(_activity, "Se elimino el residente", ToastLength.Long).Show();
+				_activity.StartActivityForResult(typeof(PropertiesActivity), 3);
+			}
+		}
+		void spinnerOldAdult_IteSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+		{
+			var spinner = sender as Spinner;
+
+
+			// Positions 0, 1 and 2 map to Male, Female and Other. Any other position leaves
+			// GenderType as it was.
+			switch (e.Position)
+			{
+				case 0:
+					info.GenderType = GenderType.Male;
+					break;
+				case 1:
+					info.GenderType = GenderType.Female;
+					break;
+				case 2:
+					info.GenderType = GenderType.Other;
+					break;
+				default:
+					break;
+			}
+		}
+		/// <summary>
+		/// Copies the edited fields back into info, then sends info to the service.
+		/// </summary>
+		private async void editClick_Resident(object sender, EventArgs e)
+		{
+			info.Name = textname.Text;
+			info.Surname = textsurname.Text;
+			info.Document = textdocument.Text;
+			// Convert.ToInt16 throws on empty or non-numeric text and on values outside
+			// -32768..32767.
+			info.Age = Convert.ToInt16(textage.Text);
+			info.Phone = textphone.Text;
+			var residentmodel = new Soldera.SA.PHSA.ResidentsServiceAccess(SolderaApp.PHAPIURL)
+			{
+				AuthToken = SolderaApp.ServiceAppSecret
+			};
+
+			// The toast and navigation run before EditResident is awaited, and the result is never
+			// inspected.
+			Toast.MakeText(_activity, "Se edito el residente", ToastLength.Long).Show();
+			_activity.StartActivityForResult(typeof(PropertiesActivity), 3);
+			//Result
+			var result = await residentmodel.EditResident(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
+		}
+		public override Java.Lang.Object GetGroup(int groupPosition)
+		{
+			return null;
+		}
+
+		public override long GetGroupId(int groupPosition)
+		{
+			return groupPosition;
+		}
+
+		public override View GetGroupView(int groupPosition, bool isExpanded, View convertView, ViewGroup parent)
+		{
+			View v = _activity.LayoutInflater.Inflate(Resource.Layout.Property_OldAdult, parent, false);
+			Resident headerInfo = listGroup[groupPosition];
+			var subTitle = v.FindViewById<TextView>(Resource.Id.headerOldAdult);
+			subTitle.Text = headerInfo.Name + " " + headerInfo.Surname;
+			return v;
+		}
+
+		public override bool IsChildSelectable(int groupPosition, int childPosition)
+		{
+			return true;
+		}
+
+		public override int GroupCount
+		{
+			get
+			{
+				return listGroup.Count;
+			}
+		}
+
+		/// <summary>
+		/// Ids are plain positions, so they are not stable across data changes.
+		/// </summary>
+		public override bool HasStableIds
+		{
+			get
+			{
+				return false;
+			}
+		}
+	}
+}
