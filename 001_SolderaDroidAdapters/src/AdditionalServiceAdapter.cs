@@ -40,7 +40,7 @@ namespace Soldera.Droid.Adapters
         {
             View view = _activity.LayoutInflater.Inflate(Resource.Layout.List, parent, false);
             var p = lsAdditionalServices[position];
-            // Enum names are shown as they are, for example "CODENSA ACCESORY".
+            // Enum names are shown as they are, for example "DirecTv CableTv".
             view.FindViewById<TextView>(Resource.Id.lbTitle).Text = string.Format("{0} {1}", p.Company, p.AdditionalServicesType);
             return view;
         }

@@ -100,22 +100,22 @@ namespace Soldera.Droid.Adapters
             switch (e.Position)
             {
                 case 0:
-                    info.Company = CompanyType.EAAB;
+                    info.Company = CompanyType.Claro;
                     break;
                 case 1:
-                    info.Company = CompanyType.CODENSA;
+                    info.Company = CompanyType.DirecTv;
                     break;
                 case 2:
-                    info.Company = CompanyType.EPM;
+                    info.Company = CompanyType.Movistar;
                     break;
                 case 3:
-                    info.Company = CompanyType.CEASA;
+                    info.Company = CompanyType.SuperCable;
                     break;
                 case 4:
-                    info.Company = CompanyType.CALIMA;
+                    info.Company = CompanyType.TigoUne;
                     break;
                 case 5:
-                    info.Company = CompanyType.COMCEL;
+                    info.Company = CompanyType.otro;
                     break;
             }
         }
@@ -130,13 +130,13 @@ namespace Soldera.Droid.Adapters
             switch (e.Position)
             {
                 case 0:
-                    info.AdditionalServicesType = AdditionalServicesTypes.ACCESORY;
+                    info.AdditionalServicesType = AdditionalServicesTypes.CableTv;
                     break;
                 case 1:
-                    info.AdditionalServicesType = AdditionalServicesTypes.SERVICE;
+                    info.AdditionalServicesType = AdditionalServicesTypes.Internet;
                     break;
                 case 2:
-                    info.AdditionalServicesType = AdditionalServicesTypes.PAYMENT;
+                    info.AdditionalServicesType = AdditionalServicesTypes.InternetTv;
                     break;
             }
         }
@@ -159,7 +159,7 @@ namespace Soldera.Droid.Adapters
             View view = _activity.LayoutInflater.Inflate(Resource.Layout.List, parent, false);
             var listItem = listGroup[groupPosition];
             txtTitle = view.FindViewById<TextView>(Resource.Id.lbTitle);
-            // Enum values are formatted by name, for example "EPM SERVICE".
+            // Enum values are formatted by name, for example "Movistar Internet".
             txtTitle.Text = string.Format("{0} {1}", listItem.Company, listItem.AdditionalServicesType);
             return view;
         }

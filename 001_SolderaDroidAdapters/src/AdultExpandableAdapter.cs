@@ -63,7 +63,7 @@ namespace Soldera.Droid.Adapters
             var Adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.genderType, Android.Resource.Layout.SimpleSpinnerItem);
             Adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
             Spinner.Adapter = Adapter;
-            // Gender values are one-based and positions zero-based: MALE at position 0 means its
+            // Gender values are one-based and positions zero-based: Male at position 0 means its
             // value is 1. A value of 0 gives -1.
             Spinner.SetSelection((int)info.GenderType - 1);
             ImageButton Edit = view.FindViewById<ImageButton>(Resource.Id.btNameE);
@@ -93,13 +93,13 @@ namespace Soldera.Droid.Adapters
             switch (e.Position)
             {
                 case 0:
-                    info.GenderType = GenderType.MALE;
+                    info.GenderType = GenderType.Male;
                     break;
                 case 1:
-                    info.GenderType = GenderType.FEMALE;
+                    info.GenderType = GenderType.Female;
                     break;
                 case 2:
-                    info.GenderType = GenderType.OTHER;
+                    info.GenderType = GenderType.Other;
                     break;
             }
         }

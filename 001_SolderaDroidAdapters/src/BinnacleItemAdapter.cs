@@ -54,16 +54,16 @@ namespace Soldera.Droid.Adapters
 
             switch (chat.RequestType)
             {
-                case GuardRequestTypes.CITOFONO:
+                case GuardRequestTypes.Call:
                     strType = "Citófono";
                     break;
-                case GuardRequestTypes.CORRESPONDENCE:
+                case GuardRequestTypes.Mailing:
                     strType = "Correspondencia";
                     break;
-                case GuardRequestTypes.INVOICE:
+                case GuardRequestTypes.Billing:
                     strType = "Facturas";
                     break;
-                case GuardRequestTypes.NOTIFICATION:
+                case GuardRequestTypes.Alert:
                     strType = "Alertas";
                     break;
                 default:
@@ -76,67 +76,67 @@ namespace Soldera.Droid.Adapters
 
             switch (chat.Service)
             {
-                case GuardRequestServices.VISITOR:
+                case GuardRequestServices.CallVisitor:
                     strService = "Visitante";
                     break;
-                case GuardRequestServices.HOMEDELIVERY:
+                case GuardRequestServices.CallDelivery:
                     strService = "Domicilio";
                     break;
-                case GuardRequestServices.TRANSPORT:
+                case GuardRequestServices.CallTransport:
                     strService = "Transporte";
                     break;
-                case GuardRequestServices.ENERGY:
+                case GuardRequestServices.BillingElectricity:
                     strService = "Energía";
                     break;
-                case GuardRequestServices.GAS:
+                case GuardRequestServices.BillingGas:
                     strService = "Gas";
                     break;
-                case GuardRequestServices.AQUEDUCT:
+                case GuardRequestServices.BillingWater:
                     strService = "Acueducto";
                     break;
-                case GuardRequestServices.PHONE:
+                case GuardRequestServices.BillingPhone:
                     strService = "Teléfono";
                     break;
-                case GuardRequestServices.CELLPHONE:
+                case GuardRequestServices.BillingCellPhone:
                     strService = "Celular";
                     break;
-                case GuardRequestServices.CABLE:
+                case GuardRequestServices.BillingTv:
                     strService = "Cable";
                     break;
-                case GuardRequestServices.ENVELOPE:
+                case GuardRequestServices.MailingEnvelope:
                     strService = "Sobre";
                     break;
-                case GuardRequestServices.DOCUMENT:
+                case GuardRequestServices.MailingDocument:
                     strService = "Documento";
                     break;
-                case GuardRequestServices.PUBLICATION:
+                case GuardRequestServices.MailingPublishing:
                     strService = "Publicación";
                     break;
-                case GuardRequestServices.PACK:
+                case GuardRequestServices.MailingPackage:
                     strService = "Paquete";
                     break;
-                case GuardRequestServices.ADVERTISING:
+                case GuardRequestServices.MailingPromotion:
                     strService = "Publicidad";
                     break;
-                case GuardRequestServices.GIFT:
+                case GuardRequestServices.MailingGift:
                     strService = "Regalo";
                     break;
-                case GuardRequestServices.GENERIC_FLOODCAUSE:
+                case GuardRequestServices.AlertFlood:
                     strService = "Inundación";
                     break;
-                case GuardRequestServices.FIRECAUSE:
+                case GuardRequestServices.AlertBurning:
                     strService = "Incendio";
                     break;
-                case GuardRequestServices.GAS_FIRECAUSE:
+                case GuardRequestServices.AlertGasLeak:
                     strService = "Fuga de gas";
                     break;
-                case GuardRequestServices.PUBLICSERVICE_CUTOFFCAUSE:
+                case GuardRequestServices.AlertServiceCut:
                     strService = "Corte de servicio";
                     break;
-                case GuardRequestServices.THEFTCAUSE:
+                case GuardRequestServices.AlertTheft:
                     strService = "Robo";
                     break;
-                case GuardRequestServices.GENERIC_NATURALDISASTERCAUSE:
+                case GuardRequestServices.AlertNaturalDisaster:
                     strService = "Desastre natural";
                     break;
                 // An unknown service leaves the content empty.
@@ -152,23 +152,23 @@ namespace Soldera.Droid.Adapters
             view.FindViewById<TextView>(Resource.Id.tvContent).Text = strService;
 
 
-            // NEW and PENDING are light blue. SENDED, DELIVERED and CANCELED are violet. Any other
+            // New and Pending are light blue. Sent, Delivered and Cancelled are violet. Any other
             // state keeps the layout's background.
             switch (chat.State)
             {
-                case GuardRequestStates.NEW:
+                case GuardRequestStates.New:
                     view.FindViewById<FrameLayout>(Resource.Id.frame).SetBackgroundResource(Resource.Color.BlueLight);
                     break;
-                case GuardRequestStates.PENDING:
+                case GuardRequestStates.Pending:
                     view.FindViewById<FrameLayout>(Resource.Id.frame).SetBackgroundResource(Resource.Color.BlueLight);
                     break;
-                case GuardRequestStates.SENDED:
+                case GuardRequestStates.Sent:
                     view.FindViewById<FrameLayout>(Resource.Id.frame).SetBackgroundResource(Resource.Color.VioletLight);
                     break;
-                case GuardRequestStates.DELIVERED:
+                case GuardRequestStates.Delivered:
                     view.FindViewById<FrameLayout>(Resource.Id.frame).SetBackgroundResource(Resource.Color.VioletLight);
                     break;
-                case GuardRequestStates.CANCELED:
+                case GuardRequestStates.Cancelled:
                     view.FindViewById<FrameLayout>(Resource.Id.frame).SetBackgroundResource(Resource.Color.VioletLight);
                     break;
             }

@@ -99,13 +99,13 @@ namespace Soldera.Droid.Adapters
                 case 0:
                     // Positions 0 to 2 must match the order of the propertiesGenderTypes array;
                     // other positions leave the value unchanged.
-                    info.GenderType = Models.Phs.GenderType.Female;
-                    break;
-                case 1:
                     info.GenderType = Models.Phs.GenderType.Male;
                     break;
+                case 1:
+                    info.GenderType = Models.Phs.GenderType.Female;
+                    break;
                 case 2:
-                    info.GenderType = Models.Phs.GenderType.Undefined;
+                    info.GenderType = Models.Phs.GenderType.Other;
                     break;
             }
         }

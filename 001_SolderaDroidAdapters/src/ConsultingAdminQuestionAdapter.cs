@@ -49,11 +49,11 @@ namespace Soldera.Droid.Adapters
 
 			item.FindViewById<TextView>(Resource.Id.txtLastQuestionConsultingProffesion).Text = question.ConsultingProfession.Name;
 			item.FindViewById<TextView>(Resource.Id.txtMostRecentQuestion).Text = question.Question + " " + question.Date;
-			// NoAnswer and IncompleteAnswer show green, and Answered shows red. Any other state
+			// Open and IncompleteAnswer show green, and Answered shows red. Any other state
 			// keeps the layout's default bar.
 			switch (question.State)
 			{
-				case ConsultingQuestionStates.NoAnswer:
+				case ConsultingQuestionStates.Open:
 				case ConsultingQuestionStates.IncompleteAnswer:
 					item.FindViewById<FrameLayout>(Resource.Id.bar).SetBackgroundResource(Resource.Drawable.bg_green_gradient);
 					break;

@@ -50,11 +50,11 @@ namespace Soldera.Droid.Adapters
 			item.FindViewById<TextView>(Resource.Id.txtLastQuestionConsultingProffesion).Text = question.ConsultingProfession.Name;
 			// The date is appended using its default ToString format.
 			item.FindViewById<TextView>(Resource.Id.txtMostRecentQuestion).Text = question.Question + " " + question.Date;
-			// NoAnswer and IncompleteAnswer show red, and Answered shows green. Any other state
+			// Open and IncompleteAnswer show red, and Answered shows green. Any other state
 			// keeps the layout's default bar.
 			switch (question.State)
 			{
-				case ConsultingQuestionStates.NoAnswer:
+				case ConsultingQuestionStates.Open:
 				case ConsultingQuestionStates.IncompleteAnswer:
 					item.FindViewById<FrameLayout>(Resource.Id.bar).SetBackgroundResource(Resource.Drawable.bg_red_gradient);
 					break;

@@ -94,10 +94,10 @@ namespace Soldera.Droid.Adapters
 				case Models.Content.ContentTypes.Clip:
 					contentType = "CLIP | ";
 					break;
-				case Models.Content.ContentTypes.Guide:
+				case Models.Content.ContentTypes.Ad:
 					contentType = "PAUTA | ";
 					break;
-				case Models.Content.ContentTypes.Management:
+				case Models.Content.ContentTypes.Managment:
 					contentType = "GESTIÓN | ";
 					break;
 				case Models.Content.ContentTypes.News:

@@ -123,16 +123,16 @@ namespace Soldera.Droid.Adapters
                     info.Gas = Models.Phs.GasType.Gasoline;
                     break;
                 case 1:
-                    info.Gas = Models.Phs.GasType.Gasoline95;
-                    break;
-                case 2:
-                    info.Gas = Models.Phs.GasType.Gasoline97;
-                    break;
-                case 3:
                     info.Gas = Models.Phs.GasType.Diesel;
                     break;
+                case 2:
+                    info.Gas = Models.Phs.GasType.Electric;
+                    break;
+                case 3:
+                    info.Gas = Models.Phs.GasType.Gas;
+                    break;
                 case 4:
-                    info.Gas = Models.Phs.GasType.Hybrid;
+                    info.Gas = Models.Phs.GasType.ACPM;
                     break;
             }
         }
@@ -145,10 +145,10 @@ namespace Soldera.Droid.Adapters
                 case 0:
                     // Only positions 0 and 1 are mapped; serviceTypeArray is expected to hold
                     // these two in this order.
-                    info.Service = Models.Phs.ServiceType.Private;
+                    info.Service = Models.Phs.ServiceType.Public;
                     break;
                 case 1:
-                    info.Service = Models.Phs.ServiceType.Public;
+                    info.Service = Models.Phs.ServiceType.Private;
                     break;
             }
         }

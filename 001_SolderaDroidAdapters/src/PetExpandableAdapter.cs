@@ -11,7 +11,7 @@ using Soldera.SA.PHSA;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Soldera.Models.Sec;
+using Soldera.Models.Security;
 using Android.Support.V7.App;
 
 namespace Soldera.Droid.Adapters
@@ -121,22 +121,22 @@ namespace Soldera.Droid.Adapters
             switch (e.Position)
             {
                 case 0:
-                    info.PetType = PetTypes.Ave;
+                    info.PetType = PetTypes.Bird;
                     break;
                 case 1:
-                    info.PetType = PetTypes.Caballo;
+                    info.PetType = PetTypes.Rabit;
                     break;
                 case 2:
-                    info.PetType = PetTypes.Perro;
+                    info.PetType = PetTypes.Cat;
                     break;
                 case 3:
-                    info.PetType = PetTypes.Felino;
+                    info.PetType = PetTypes.Fish;
                     break;
                 case 4:
-                    info.PetType = PetTypes.Pez;
+                    info.PetType = PetTypes.Dog;
                     break;
                 case 5:
-                    info.PetType = PetTypes.Reptil;
+                    info.PetType = PetTypes.Rodents;
                     break;
             }
         }

@@ -11,7 +11,7 @@ using Soldera.SA.PHSA;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Soldera.Models.Sec;
+using Soldera.Models.Security;
 using Android.Support.V7.App;
 
 
@@ -202,12 +202,12 @@ namespace Soldera.Droid.Adapters
                     }
                 case 1:
                     {
-                        info.vehicleTypes = VehicleTypes.Motocicleta;
+                        info.vehicleTypes = VehicleTypes.Bus;
                         break;
                     }
                 case 2:
                     {
-                        info.vehicleTypes = VehicleTypes.Cuatrimoto;
+                        info.vehicleTypes = VehicleTypes.Camion;
                         break;
                     }
                 case 3:
@@ -223,18 +223,18 @@ namespace Soldera.Droid.Adapters
         {
             Spinner spinner = sender as Spinner;
 
-            // Positions follow the order of the spinnerServices resource: 0 is Particular, 1 is
-            // Publico.
+            // Positions follow the order of the spinnerServices resource: 0 is Public, 1 is
+            // Private.
             switch (e.Position)
             {
                 case 0:
                     {
-                        info.Service = ServiceType.Particular;
+                        info.Service = ServiceType.Public;
                         break;
                     }
                 case 1:
                     {
-                        info.Service = ServiceType.Publico;
+                        info.Service = ServiceType.Private;
                         break;
                     }
             }
@@ -250,27 +250,27 @@ namespace Soldera.Droid.Adapters
             {
                 case 0:
                     {
-                        info.Gas = GasType.Biodiesel;
+                        info.Gas = GasType.Gasoline;
                         break;
                     }
                 case 1:
                     {
-                        info.Gas = GasType.Gasolina;
+                        info.Gas = GasType.Diesel;
                         break;
                     }
                 case 2:
                     {
-                        info.Gas = GasType.Diesel;
+                        info.Gas = GasType.Electric;
                         break;
                     }
                 case 3:
                     {
-                        info.Gas = GasType.Metanio;
+                        info.Gas = GasType.Gas;
                         break;
                     }
                 case 4:
                     {
-                        info.Gas = GasType.Predominiun;
+                        info.Gas = GasType.ACPM;
                         break;
                     }
             }

@@ -7,6 +7,7 @@ namespace Soldera.Models.Consulting
     {
         Open = 1,
         Answered,
-        Closed
+        Closed,
+        IncompleteAnswer
     }
 }

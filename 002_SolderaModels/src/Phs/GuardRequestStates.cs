@@ -9,6 +9,10 @@ namespace Soldera.Models.Phs
         Delivered,
         Accepted,
         Rejected,
-        Cancelled
+        Cancelled,
+        New,
+        Pending,
+        PreselectedAccepted,
+        PreselectedPending
     }
 }
