@@ -75,10 +75,11 @@ namespace Android.Host
 			string line;
 			while ((line = input.ReadLine()) != null)
 			{
-				var words = line.Trim().Split(new[] { ' ' }, 2);
+				var command = line.Trim();
+				var words = command.Split(new[] { ' ' }, 2);
 				if (words[0] == "wait" && words.Length > 1 && int.TryParse(words[1], out var ms)) Thread.Sleep(ms);
 				else if (words[0] == "quit") break;
-				else if (words[0].Length > 0) Post(() => Command(line.Trim()));
+				else if (command.Length > 0) Post(() => Command(command));
 			}
 			Post(() => exit.TrySetResult(0));
 		}

@@ -13,7 +13,7 @@ namespace Soldera.Droid.SQLite
     /// </summary>
     public class LocalDatabase
     {
-        public static string DatabasePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "soldera.db3");
+        public static string DatabasePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "soldera.db3");
 
         readonly SQLiteAsyncConnection connection = new SQLiteAsyncConnection(DatabasePath);
 
