@@ -53,8 +53,7 @@ namespace Android.Widget
 
 		internal override string Describe()
 		{
-			var more = base.Describe();
-			return (ImageUrl != null ? "image=" + ImageUrl + " " : "") + more;
+			return ((ImageUrl != null ? "image=" + ImageUrl + " " : "") + base.Describe()).Trim();
 		}
 	}
 
