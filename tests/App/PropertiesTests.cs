@@ -113,7 +113,7 @@ namespace Soldera.Tests.App
             Assert.Equal(toast, app.Device.Toasts.Last());
         }
 
-        static async Task<T> Server<T>(Func<Task<APIResponse<T>>> find, Func<T, bool> done, AppHost app)
+        static async Task<T> Server<T>(Func<Task<APIResponse<T>>> find, Func<T, bool> done)
         {
             for (int i = 0; i < 100; i++)
             {
@@ -125,10 +125,10 @@ namespace Soldera.Tests.App
         }
 
         static Task<Resident> ResidentOnServer(AppHost app, long id, Func<Resident, bool> done)
-            => Server(() => new ResidentsServiceAccess(app.Server.Url).FindResident(1, id), done, app);
+            => Server(() => new ResidentsServiceAccess(app.Server.Url).FindResident(1, id), done);
 
         static Task<Vehicle> VehicleOnServer(AppHost app, long id, Func<Vehicle, bool> done)
-            => Server(() => new VehicleServiceAccess(app.Server.Url).FindVehicle(1, id), done, app);
+            => Server(() => new VehicleServiceAccess(app.Server.Url).FindVehicle(1, id), done);
 
         [Fact]
         public async Task ScreenPutsEachResidentAndVehicleInItsList()
@@ -197,12 +197,12 @@ namespace Soldera.Tests.App
         public async Task AdultsAreEditedAndDeleted()
         {
             await using var app = await Open();
-            var form = Form(app, Resource.Id.lvAdults, 1);
-            Assert.Equal("Pedro", In<EditText>(app, form, Resource.Id.tNameA).Text);
+            var form = Form(app, Resource.Id.lvAdults, 0);
+            Assert.Equal("Ana", In<EditText>(app, form, Resource.Id.tNameA).Text);
             app.Device.Type(In<EditText>(app, form, Resource.Id.tDocumentA), "999");
-            app.Device.Select(In<Spinner>(app, form, Resource.Id.sGenderA), 1);
+            app.Device.Select(In<Spinner>(app, form, Resource.Id.sGenderA), 2);
             Edit(app, form, Resource.Id.btNameE, "Se edito el residente");
-            await ResidentOnServer(app, 2, r => r.Document == "999" && r.GenderType == GenderType.Female);
+            await ResidentOnServer(app, 1, r => r.Document == "999" && r.GenderType == GenderType.Other);
 
             Delete(app, Resource.Id.lvAdults, 1, Resource.Id.btDeleteE, "Se elimino el residente");
             await ResidentOnServer(app, 2, r => r == null);
@@ -269,10 +269,10 @@ namespace Soldera.Tests.App
             app.Device.Type(In<EditText>(app, form, Resource.Id.textBreedPet), "Labrador");
             app.Device.Select(In<Spinner>(app, form, Resource.Id.spinnerUpPet), 5);
             Edit(app, form, Resource.Id.petEditButton, "Se edito la mascota");
-            await Server(() => new PetsServiceAccess(app.Server.Url).FindPet(1, 1), p => p.Breed == "Labrador" && p.PetType == PetTypes.Rodents, app);
+            await Server(() => new PetsServiceAccess(app.Server.Url).FindPet(1, 1), p => p.Breed == "Labrador" && p.PetType == PetTypes.Rodents);
 
             Delete(app, Resource.Id.lvPets, 1, Resource.Id.petDeleteButton, "Se elimino la mascota");
-            await Server(() => new PetsServiceAccess(app.Server.Url).FindPet(1, 2), p => p == null, app);
+            await Server(() => new PetsServiceAccess(app.Server.Url).FindPet(1, 2), p => p == null);
             Assert.Equal(new[] { "Firulais" }, Titles(app, Resource.Id.lvPets, Resource.Id.petHeader));
         }
 
@@ -287,7 +287,7 @@ namespace Soldera.Tests.App
             app.Device.Select(In<Spinner>(app, form, Resource.Id.spCompanyAS), 4);
             Edit(app, form, Resource.Id.btEditAS, "Se edito el servicio");
             await Server(() => new AdditionalServicesServiceAccess(app.Server.Url).FindAdditionalService(1, 1),
-                s => s.AdditionalServicesType == AdditionalServicesTypes.InternetTv && s.Company == CompanyType.TigoUne, app);
+                s => s.AdditionalServicesType == AdditionalServicesTypes.InternetTv && s.Company == CompanyType.TigoUne);
         }
     }
 }
