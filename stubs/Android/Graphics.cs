@@ -31,20 +31,16 @@ namespace Android.Graphics
 	public class Typeface : Java.Lang.Object
 	{
 		// The defaults that an app may replace, as Android's static fields.
-		public static Typeface DEFAULT = new Typeface("default");
-		public static Typeface MONOSPACE = new Typeface("monospace");
-		public static Typeface SERIF = new Typeface("serif");
-		public static Typeface SANS_SERIF = new Typeface("sans-serif");
+		public static Typeface MONOSPACE = new Typeface();
+		public static Typeface SERIF = new Typeface();
 
-		Typeface(string name) { Name = name; }
-
-		public string Name { get; }
+		Typeface() { }
 
 		/// <summary>The asset must exist in the app, else this throws as Android does.</summary>
 		public static Typeface CreateFromAsset(AssetManager mgr, string path)
 		{
 			if (!mgr.Table.HasAsset(path)) throw new InvalidOperationException("Font asset not found " + path);
-			return new Typeface(path);
+			return new Typeface();
 		}
 	}
 }

@@ -106,11 +106,6 @@ namespace Android.Views
 
 		public LayoutInflater(Context context) { this.context = context; }
 
-		public View Inflate(int resource, ViewGroup root)
-		{
-			return Inflate(resource, root, root != null);
-		}
-
 		public View Inflate(int resource, ViewGroup root, bool attachToRoot)
 		{
 			var view = context.Device.Resources.Inflate(context, resource);
