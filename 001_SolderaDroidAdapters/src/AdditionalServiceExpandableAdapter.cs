@@ -23,7 +23,6 @@ namespace Soldera.Droid.Adapters
         Activity _activity;
         Spinner typeAS;
         Spinner typeCompany;
-        AdditionalService info = new AdditionalService();
 
         public AdditionalServiceExpandableAdapter(Activity activity, List<AdditionalService> listGroup)
         {
@@ -47,54 +46,54 @@ namespace Soldera.Droid.Adapters
             Spinner Spinner;
             Spinner Spinner2;
             var listItem = listGroup[groupPosition];
-            // The shared info field is replaced by whichever row was inflated last, so the
-            // spinners and edit button act on that row, not on the row the user touched.
-            info = listItem;
+            // The spinners and edit button act on this row's own service.
             View view = _activity.LayoutInflater.Inflate(Resource.Layout.ExpandableListAdditionalService, parent, false);
             Spinner = view.FindViewById<Spinner>(Resource.Id.typeSpiner);
             // The handler is attached before the adapter and selection are set, so setting the
-            // selection below fires it and writes the stored value back into info.
-            Spinner.ItemSelected += spinnerAS_ItemSelected;
+            // selection below fires it and writes the stored value back into the service.
+            Spinner.ItemSelected += (sender, e) => spinnerAS_ItemSelected(listItem, sender, e);
             var Adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.typeAdditionalService, Android.Resource.Layout.SimpleSpinnerItem);
             Adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
             Spinner.Adapter = Adapter;
             // Spinner positions are zero-based and the enum value is one higher, so type 1 selects
             // position 0 and type 3 selects position 2.
-            Spinner.SetSelection((int)info.AdditionalServicesType - 1);
+            Spinner.SetSelection((int)listItem.AdditionalServicesType - 1);
             Spinner2 = view.FindViewById<Spinner>(Resource.Id.spCompanyAS);
-            Spinner2.ItemSelected += spinnerCompany_ItemSelected;
+            Spinner2.ItemSelected += (sender, e) => spinnerCompany_ItemSelected(listItem, sender, e);
             var Adapter2 = ArrayAdapter.CreateFromResource(_activity, Resource.Array.CompanyAS, Android.Resource.Layout.SimpleSpinnerItem);
             Adapter2.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
             Spinner2.Adapter = Adapter2;
             // Same shift for the company: company 1 selects position 0. A value of 0 would give
             // -1.
-            Spinner2.SetSelection((int)info.Company - 1);
+            Spinner2.SetSelection((int)listItem.Company - 1);
             ImageButton Edit = view.FindViewById<ImageButton>(Resource.Id.btEditAS);
-            Edit.Click += EditAdditional_Click;
+            Edit.Click += (sender, e) => EditAdditional_Click(listItem);
             return view;
         }
         /// <summary>
-        /// The toast and the activity restart run before the edit request is awaited. The toast
-        /// appears whatever the backend returns, and the result is never read.
+        /// The toast and the activity restart run only when the backend reports success.
         /// </summary>
-        private async void EditAdditional_Click(object sender, EventArgs e)
+        private async void EditAdditional_Click(AdditionalService info)
         {
             var api = new AdditionalServicesServiceAccess(SolderaApp.PHAPIURL)
             {
                 AuthToken = SolderaApp.ServiceAppSecret
             };
-            Toast.MakeText(_activity, "Se edito el servicio", ToastLength.Long).Show();
-            _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
             // Sends the edit under the first resident record's PhId. If that list is empty,
             // FirstOrDefault returns null and reading PhId throws.
             var request = await api.EditAdditionalService(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
+            if (request.Result)
+            {
+                Toast.MakeText(_activity, "Se edito el servicio", ToastLength.Long).Show();
+                _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
+            }
         }
 
         /// <summary>
         /// Maps a zero-based spinner position to a company. The order must match the CompanyAS
         /// array. A position above 5 leaves info unchanged.
         /// </summary>
-        private void spinnerCompany_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+        private void spinnerCompany_ItemSelected(AdditionalService info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
             var SpinnerCompany = sender as Spinner;
             switch (e.Position)
@@ -124,7 +123,7 @@ namespace Soldera.Droid.Adapters
         /// Maps a zero-based position to a service type, in the order of the typeAdditionalService
         /// array. A position above 2 leaves info unchanged.
         /// </summary>
-        private void spinnerAS_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+        private void spinnerAS_ItemSelected(AdditionalService info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
             var SpinnerAdultType = sender as Spinner;
             switch (e.Position)

@@ -21,13 +21,7 @@ namespace Soldera.Droid.Adapters
         Context context;
         List<Resident> listGroup;
         Activity _activity;
-        EditText textname;
-        EditText textsurname;
-        EditText textdocument;
-        EditText textage;
-        EditText textphone;
         Spinner gendertype;
-        Resident info = new Resident();
 
 
         public AdultExpandableAdapter(Activity activity, List<Resident> listGroup)
@@ -52,34 +46,32 @@ namespace Soldera.Droid.Adapters
         {
             Spinner Spinner;
             var listItem = listGroup[groupPosition];
-            // info is overwritten with the row inflated last. Spinner changes, edits and deletes
-            // all apply to that resident.
-            info = listItem;
+            // Spinner changes, edits and deletes apply to this row's own resident and fields.
             View view = _activity.LayoutInflater.Inflate(Resource.Layout.ExpandableListAdults, parent, false);
             Spinner = view.FindViewById<Spinner>(Resource.Id.sGenderA);
             // The handler is attached before SetSelection, so the initial selection writes the
-            // current gender back into info.
-            Spinner.ItemSelected += spinnerAdult_IteSelected;
+            // current gender back into the resident.
+            Spinner.ItemSelected += (sender, e) => spinnerAdult_IteSelected(listItem, sender, e);
             var Adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.genderType, Android.Resource.Layout.SimpleSpinnerItem);
             Adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
             Spinner.Adapter = Adapter;
             // Gender values are one-based and positions zero-based: Male at position 0 means its
             // value is 1. A value of 0 gives -1.
-            Spinner.SetSelection((int)info.GenderType - 1);
+            Spinner.SetSelection((int)listItem.GenderType - 1);
             ImageButton Edit = view.FindViewById<ImageButton>(Resource.Id.btNameE);
             ImageButton Delete = view.FindViewById<ImageButton>(Resource.Id.btDeleteE);
-            textname = view.FindViewById<EditText>(Resource.Id.tNameA);
-            textsurname = view.FindViewById<EditText>(Resource.Id.tSurnamesA);
-            textdocument = view.FindViewById<EditText>(Resource.Id.tDocumentA);
-            textage = view.FindViewById<EditText>(Resource.Id.tAgeA);
-            textphone = view.FindViewById<EditText>(Resource.Id.tPhoneA);
+            var textname = view.FindViewById<EditText>(Resource.Id.tNameA);
+            var textsurname = view.FindViewById<EditText>(Resource.Id.tSurnamesA);
+            var textdocument = view.FindViewById<EditText>(Resource.Id.tDocumentA);
+            var textage = view.FindViewById<EditText>(Resource.Id.tAgeA);
+            var textphone = view.FindViewById<EditText>(Resource.Id.tPhoneA);
             textname.Text = listItem.Name;
             textsurname.Text = listItem.Surname;
             textdocument.Text = listItem.Document;
             textage.Text = listItem.Age.ToString();
             textphone.Text = listItem.Phone;
-            Edit.Click += EditAdult_Click;
-            Delete.Click += DeleteAdult_Click;
+            Edit.Click += (sender, e) => EditAdult_Click(listItem, textname, textsurname, textdocument, textage, textphone);
+            Delete.Click += (sender, e) => DeleteAdult_Click(listItem);
             return view;
         }
 
@@ -87,7 +79,7 @@ namespace Soldera.Droid.Adapters
         /// Position order must match the genderType array: 0 male, 1 female, 2 other. Other
         /// positions leave info unchanged.
         /// </summary>
-        private void spinnerAdult_IteSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+        private void spinnerAdult_IteSelected(Resident info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
             var SpinnerAdultType = sender as Spinner;
             switch (e.Position)
@@ -108,19 +100,19 @@ namespace Soldera.Droid.Adapters
         /// Confirmation dialog, because removing a resident is not reversible. Deletion runs only
         /// from the "Eliminar" button.
         /// </summary>
-        private void DeleteAdult_Click(object sender, EventArgs e)
+        private void DeleteAdult_Click(Resident info)
         {
             Android.Support.V7.App.AlertDialog.Builder b = new Android.Support.V7.App.AlertDialog.Builder(_activity);
             b.SetTitle("Esta seguro!");
             b.SetMessage("Al eliminar el residente la información no se puede recuperar");
             b.SetNeutralButton("Eliminar", delegate
             {
-                Delete();
+                Delete(info);
             });
             b.Show();
         }
 
-        private async void Delete()
+        private async void Delete(Resident info)
         {
             var api = new ResidentsServiceAccess(SolderaApp.PHAPIURL)
             {
@@ -136,24 +128,32 @@ namespace Soldera.Droid.Adapters
                 
         }
 
-        private async void EditAdult_Click(object sender, EventArgs e)
+        private async void EditAdult_Click(Resident info, EditText textname, EditText textsurname, EditText textdocument, EditText textage, EditText textphone)
         {
+            // Age is parsed as Int16; empty or non-numeric text is refused before anything changes.
+            short age;
+            if (!short.TryParse(textage.Text, out age))
+            {
+                Toast.MakeText(_activity, "La edad debe ser un número", ToastLength.Long).Show();
+                return;
+            }
             info.Name = textname.Text;
             info.Surname = textsurname.Text;
             info.Document = textdocument.Text;
-            // Age is parsed as Int16. Empty or non-numeric text throws, and nothing in this async
-            // void handler catches it.
-            info.Age = Convert.ToInt16(textage.Text);
+            info.Age = age;
             info.Phone = textphone.Text;
             var api = new ResidentsServiceAccess(SolderaApp.PHAPIURL)
             {
                 AuthToken = SolderaApp.ServiceAppSecret
             };
-            // Shown before the request completes. Edit failures are never reported to the user.
-            Toast.MakeText(_activity, "Se edito el residente", ToastLength.Long).Show();
-            _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
             // Uses the first resident record's PhId. This throws if there are no records.
             var request = await api.EditResident(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
+            // Feedback and the reload only on a successful result, as for a delete.
+            if (request.Result)
+            {
+                Toast.MakeText(_activity, "Se edito el residente", ToastLength.Long).Show();
+                _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
+            }
         }
 
         public override Java.Lang.Object GetGroup(int groupPosition)

@@ -21,12 +21,6 @@ namespace Soldera.Droid.Adapters
         Context context;
         List<Vehicle> listGroup;
         Activity _activity;
-        EditText textBrand;
-        EditText textModel;
-        EditText textColor;
-        EditText textPlates;
-        EditText textChassis;
-        Vehicle info = new Vehicle();
         public BikeExpandableAdapter(Activity activity, List<Vehicle> listGroup)
         {
             this._activity = activity;
@@ -47,27 +41,25 @@ namespace Soldera.Droid.Adapters
         public override View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent)
         {
             var listItem = listGroup[groupPosition];
-            // info and the EditText fields keep only the row inflated last. Edit and delete read
-            // those fields, whichever row was tapped.
-            info = listItem;
+            // Edit and delete act on this row's own bicycle and fields.
             View view = _activity.LayoutInflater.Inflate(Resource.Layout.ExpandableListProperties, parent, false);
             ImageButton Edit = view.FindViewById<ImageButton>(Resource.Id.ModifyButtonE);
             ImageButton Delete = view.FindViewById<ImageButton>(Resource.Id.DeleteButtonE);
-            textBrand = view.FindViewById<EditText>(Resource.Id.BrandE);
-            textModel = view.FindViewById<EditText>(Resource.Id.ModelE);
-            textColor = view.FindViewById<EditText>(Resource.Id.ColorE);
-            textPlates = view.FindViewById<EditText>(Resource.Id.PlatesE);
-            textChassis = view.FindViewById<EditText>(Resource.Id.ChassisE);
+            var textBrand = view.FindViewById<EditText>(Resource.Id.BrandE);
+            var textModel = view.FindViewById<EditText>(Resource.Id.ModelE);
+            var textColor = view.FindViewById<EditText>(Resource.Id.ColorE);
+            var textPlates = view.FindViewById<EditText>(Resource.Id.PlatesE);
+            var textChassis = view.FindViewById<EditText>(Resource.Id.ChassisE);
             textBrand.Text = listItem.Brand;
-            // Model is shown as a number and parsed back with Convert.ToInt16 when editing.
+            // Model is shown as a number and parsed back as an Int16 when editing.
             textModel.Text = listItem.Model.ToString();
             textColor.Text = listItem.Color;
             textPlates.Text = listItem.Plates;
             textChassis.Text = listItem.Chassis;
             // A fresh view is inflated on every call, so each handler is attached once per
             // inflated view.
-            Edit.Click += EditBike_Click;
-            Delete.Click += DeleteBike_Click;
+            Edit.Click += (sender, e) => EditBike_Click(listItem, textBrand, textModel, textColor, textPlates, textChassis);
+            Delete.Click += (sender, e) => DeleteBike_Click(listItem);
             return view;
         }
 
@@ -75,19 +67,19 @@ namespace Soldera.Droid.Adapters
         /// Asks for confirmation first, because a deleted bicycle cannot be recovered. Only the
         /// neutral "Eliminar" button deletes.
         /// </summary>
-        private void DeleteBike_Click(object sender, EventArgs e)
+        private void DeleteBike_Click(Vehicle info)
         {
             Android.Support.V7.App.AlertDialog.Builder b = new Android.Support.V7.App.AlertDialog.Builder(_activity);
             b.SetTitle("Esta seguro!");
             b.SetMessage("Al eliminar la Bicicleta la información no se puede recuperar");
             b.SetNeutralButton("Eliminar", delegate
             {
-                Delete();
+                Delete(info);
             });
             b.Show();
         }
 
-        private async void Delete()
+        private async void Delete(Vehicle info)
         {
             var api = new VehicleServiceAccess(SolderaApp.PHAPIURL)
             {
@@ -103,12 +95,18 @@ namespace Soldera.Droid.Adapters
             }                
         }
 
-        private async void EditBike_Click(object sender, EventArgs e)
+        private async void EditBike_Click(Vehicle info, EditText textBrand, EditText textModel, EditText textColor, EditText textPlates, EditText textChassis)
         {
+            // Empty or non-numeric text and values outside -32768..32767 are refused before
+            // anything changes.
+            short model;
+            if (!short.TryParse(textModel.Text, out model))
+            {
+                Toast.MakeText(_activity, "El modelo debe ser un número", ToastLength.Long).Show();
+                return;
+            }
             info.Brand = textBrand.Text;
-            // Convert.ToInt16 throws on empty or non-numeric text and on values outside
-            // -32768..32767. Inside async void the exception is not caught here.
-            info.Model = Convert.ToInt16(textModel.Text);
+            info.Model = model;
             info.Color = textColor.Text;
             info.Plates = textPlates.Text;
             info.Chassis = textChassis.Text;
@@ -116,12 +114,14 @@ namespace Soldera.Droid.Adapters
             {
                 AuthToken = SolderaApp.ServiceAppSecret
             };
-            // The success toast and the reload come before the awaited edit, so they run even if
-            // the edit fails.
-            Toast.MakeText(_activity, "Se edito la bicicleta", ToastLength.Long).Show();
-            _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
             // Uses the first resident record's PhId. An empty list makes this throw.
             var request = await api.EditVehicle(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
+            // The toast and the reload happen only when the backend reports success.
+            if (request.Result)
+            {
+                Toast.MakeText(_activity, "Se edito la bicicleta", ToastLength.Long).Show();
+                _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
+            }
         }
 
         public override Java.Lang.Object GetGroup(int groupPosition)

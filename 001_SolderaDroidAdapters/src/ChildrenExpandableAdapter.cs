@@ -27,13 +27,7 @@ namespace Soldera.Droid.Adapters
         Context context;
         List<Resident> listGroup;
         Activity _activity;
-        EditText textname, textsurname, textdocument, textage, textphone;
         Spinner gendertype;
-        /// <summary>
-        /// Current resident that the spinner, edit and delete handlers act on; it is replaced each
-        /// time a child row is built, so it holds the last one rendered.
-        /// </summary>
-        Resident info = new Resident();
         public ChildrenExpandableAdapter(Activity activity, List<Resident> listGroup)
         {
             this._activity = activity;
@@ -57,41 +51,39 @@ namespace Soldera.Droid.Adapters
         {
             var spinner = gendertype;
             var item = listGroup[groupPosition];
-            // Assigns the list entry itself, not a copy, so later spinner or edit changes mutate
-            // the object in listGroup.
-            info = item;
+            // The handlers get the list entry itself, not a copy, so later spinner or edit changes
+            // mutate this row's object in listGroup.
             // A fresh view is inflated on every call and convertView is ignored, so each rebuild
             // attaches new handlers to new buttons.
             var child = _activity.LayoutInflater.Inflate(Resource.Layout.row_child, parent, false);
             var editChildren = child.FindViewById<ImageButton>(Resource.Id.btnChildEdit);
             var deleteChildren = child.FindViewById<ImageButton>(Resource.Id.btnChildDelete);
             spinner = child.FindViewById<Spinner>(Resource.Id.spinnerChildren);
-            spinner.ItemSelected += spinnerChildren_IteSelected;
+            spinner.ItemSelected += (sender, e) => spinnerChildren_IteSelected(item, sender, e);
             var adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.propertiesGenderTypes, Android.Resource.Layout.SimpleSpinnerItem);
             adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
             spinner.Adapter = adapter;
             // Spinner index is the enum value minus one; a GenderType of 1 selects position 0. A
             // value of 0 would give -1.
-            spinner.SetSelection((int)info.GenderType - 1);
+            spinner.SetSelection((int)item.GenderType - 1);
             var edit_children = child.FindViewById<ImageButton>(Resource.Id.btnChildEdit);
-            // These fields are overwritten on every child build, so the edit handler reads
-            // whichever form was inflated last.
-            textname = child.FindViewById<EditText>(Resource.Id.editName);
-            textsurname = child.FindViewById<EditText>(Resource.Id.editSurname);
-            textdocument = child.FindViewById<EditText>(Resource.Id.editDocument);
-            textage = child.FindViewById<EditText>(Resource.Id.editAge);
-            textphone = child.FindViewById<EditText>(Resource.Id.editPhone);
-            this.textname.Text = item.Name;
-            this.textsurname.Text = item.Surname;
-            this.textdocument.Text = item.Document;
-            this.textage.Text = item.Age.ToString();
-            this.textphone.Text = item.Phone;
-            editChildren.Click += EditChildren_Click;
-            deleteChildren.Click += DeleteChildren_Click;
+            // The edit handler reads this form's own fields.
+            var textname = child.FindViewById<EditText>(Resource.Id.editName);
+            var textsurname = child.FindViewById<EditText>(Resource.Id.editSurname);
+            var textdocument = child.FindViewById<EditText>(Resource.Id.editDocument);
+            var textage = child.FindViewById<EditText>(Resource.Id.editAge);
+            var textphone = child.FindViewById<EditText>(Resource.Id.editPhone);
+            textname.Text = item.Name;
+            textsurname.Text = item.Surname;
+            textdocument.Text = item.Document;
+            textage.Text = item.Age.ToString();
+            textphone.Text = item.Phone;
+            editChildren.Click += (sender, e) => EditChildren_Click(item, textname, textsurname, textdocument, textage, textphone);
+            deleteChildren.Click += (sender, e) => DeleteChildren_Click(item);
             return child;
         }
 
-        void spinnerChildren_IteSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+        void spinnerChildren_IteSelected(Resident info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
             Spinner spinner = (Spinner)sender;
             switch (e.Position)
@@ -110,16 +102,16 @@ namespace Soldera.Droid.Adapters
             }
         }
 
-        void DeleteChildren_Click(object sender, EventArgs e)
+        void DeleteChildren_Click(Resident info)
         {
             AlertDialog.Builder dialog = new AlertDialog.Builder(_activity);
             dialog.SetTitle("Esta seguro!");
             dialog.SetMessage("Al eliminar el residente la información no se puede recuperar");
             // Deletion runs only from the dialog button; dismissing the dialog does nothing.
-            dialog.SetNeutralButton("Eliminar", delegate { Delete(); });
+            dialog.SetNeutralButton("Eliminar", delegate { Delete(info); });
             dialog.Show();
         }
-        async void Delete()
+        async void Delete(Resident info)
         {
 
             APIResponse<bool> docResponse;
@@ -141,31 +133,38 @@ namespace Soldera.Droid.Adapters
             }
 
         }
-        async void EditChildren_Click(object sender, EventArgs e)
+        async void EditChildren_Click(Resident info, EditText textname, EditText textsurname, EditText textdocument, EditText textage, EditText textphone)
         {
-            info.Name = this.textname.Text;
-            info.Surname = this.textsurname.Text;
-            info.Document = this.textdocument.Text;
-            // Convert.ToInt16 throws on non-numeric text or values outside -32768 to 32767; an
-            // empty box also throws.
-            info.Age = Convert.ToInt16(textage.Text);
-            info.Phone = this.textphone.Text;
+            // Non-numeric text, values outside -32768 to 32767 and an empty box are refused before
+            // anything changes.
+            short age;
+            if (!short.TryParse(textage.Text, out age))
+            {
+                Toast.MakeText(_activity, "La edad debe ser un número", ToastLength.Short).Show();
+                return;
+            }
+            info.Name = textname.Text;
+            info.Surname = textsurname.Text;
+            info.Document = textdocument.Text;
+            info.Age = age;
+            info.Phone = textphone.Text;
 
             var resServAcc = new ResidentsServiceAccess(SolderaApp.PHAPIURL)
             {
                 AuthToken = SolderaApp.ServiceAppSecret
             };
 
-            // The success toast and navigation happen before the service call is awaited, and its
-            // result is not checked.
-            Toast.MakeText(_activity, "Se edito el residente", ToastLength.Short).Show();
-            _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
-
             APIResponse<bool> docResponse;
             APIResponse<bool> docResidents =
                 await resServAcc.EditResident(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
 
             docResponse = docResidents;
+            // The success toast and navigation happen only after the service reports success.
+            if (docResponse.Result)
+            {
+                Toast.MakeText(_activity, "Se edito el residente", ToastLength.Short).Show();
+                _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
+            }
 
         }
         public override Java.Lang.Object GetGroup(int groupPosition)

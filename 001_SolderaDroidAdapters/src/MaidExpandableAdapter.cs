@@ -27,13 +27,7 @@ namespace Soldera.Droid.Adapters
         Context context;
         List<Resident> listGroup;
         Activity _activity;
-        EditText textname, textsurname, textdocument, textage, textphone;
         Spinner gendertype;
-        /// <summary>
-        /// Person the handlers act on; replaced on every child build, so it is the last one
-        /// rendered, not necessarily the one tapped.
-        /// </summary>
-        Resident info = new Resident();
         public MaidExpandableAdapter(Activity activity, List<Resident> listGroup)
         {
             this._activity = activity;
@@ -56,42 +50,39 @@ namespace Soldera.Droid.Adapters
         {
             var spinner = gendertype;
             var item = listGroup[groupPosition];
-            // Assigns the list entry itself, so edits and spinner choices change the object held
-            // in listGroup.
-            info = item;
+            // The handlers get the list entry itself, so edits and spinner choices change this
+            // row's object held in listGroup.
             var maid = _activity.LayoutInflater.Inflate(Resource.Layout.row_maid, parent, false);
             spinner = maid.FindViewById<Spinner>(Resource.Id.spinnermaid);
-            spinner.ItemSelected += spinnerMaid_IteSelected;
+            spinner.ItemSelected += (sender, e) => spinnerMaid_IteSelected(item, sender, e);
             var adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.propertiesGenderTypes, Android.Resource.Layout.SimpleSpinnerItem);
             adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
             spinner.Adapter = adapter;
             // Spinner position equals the GenderType value minus one, matching the order of
             // propertiesGenderTypes.
-            spinner.SetSelection((int)info.GenderType - 1);
+            spinner.SetSelection((int)item.GenderType - 1);
             var editMaid = maid.FindViewById<ImageButton>(Resource.Id.btnMaidEdit);
             var edit_Maid = maid.FindViewById<ImageButton>(Resource.Id.btnMaidEdit);
             var deleteMaid = maid.FindViewById<ImageButton>(Resource.Id.btnMaidDelete);
-            // Shared fields are overwritten per child build; the edit handler reads the form
-            // inflated most recently.
-            textname = maid.FindViewById<EditText>(Resource.Id.maidName);
-            textsurname = maid.FindViewById<EditText>(Resource.Id.maidSurname);
-            textdocument = maid.FindViewById<EditText>(Resource.Id.maidDocument);
-            textage = maid.FindViewById<EditText>(Resource.Id.maidAge);
-            textphone = maid.FindViewById<EditText>(Resource.Id.maidPhone);
-            this.info = item;
-            this.textname.Text = item.Name;
-            this.textsurname.Text = item.Surname;
-            this.textdocument.Text = item.Document;
-            this.textage.Text = item.Age.ToString();
-            this.textphone.Text = item.Phone;
+            // The edit handler reads this form's own fields.
+            var textname = maid.FindViewById<EditText>(Resource.Id.maidName);
+            var textsurname = maid.FindViewById<EditText>(Resource.Id.maidSurname);
+            var textdocument = maid.FindViewById<EditText>(Resource.Id.maidDocument);
+            var textage = maid.FindViewById<EditText>(Resource.Id.maidAge);
+            var textphone = maid.FindViewById<EditText>(Resource.Id.maidPhone);
+            textname.Text = item.Name;
+            textsurname.Text = item.Surname;
+            textdocument.Text = item.Document;
+            textage.Text = item.Age.ToString();
+            textphone.Text = item.Phone;
             // The view is newly inflated each time, so each button gets one fresh handler per
             // build.
-            edit_Maid.Click += EditMaid_Click;
-            deleteMaid.Click += DeleteMaid_CLick;
+            edit_Maid.Click += (sender, e) => EditMaid_Click(item, textname, textsurname, textdocument, textage, textphone);
+            deleteMaid.Click += (sender, e) => DeleteMaid_CLick(item);
             return maid;
         }
 
-        void spinnerMaid_IteSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+        void spinnerMaid_IteSelected(Resident info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
             Spinner spinner = (Spinner)sender;
             switch (e.Position)
@@ -109,15 +100,15 @@ namespace Soldera.Droid.Adapters
                     break;
             }
         }
-        void DeleteMaid_CLick(object sender, EventArgs e)
+        void DeleteMaid_CLick(Resident info)
         {
             AlertDialog.Builder dialog = new AlertDialog.Builder(_activity);
             dialog.SetTitle("Esta seguro!");
             dialog.SetMessage("Al eliminar el residente la información no se puede recuperar");
-            dialog.SetNeutralButton("Eliminar", delegate { Delete(); });
+            dialog.SetNeutralButton("Eliminar", delegate { Delete(info); });
             dialog.Show();
         }
-        async void Delete()
+        async void Delete(Resident info)
         {
 
             APIResponse<bool> docResponse;
@@ -139,30 +130,37 @@ namespace Soldera.Droid.Adapters
             }
 
         }
-        async void EditMaid_Click(object sender, EventArgs e)
+        async void EditMaid_Click(Resident info, EditText textname, EditText textsurname, EditText textdocument, EditText textage, EditText textphone)
         {
-            info.Name = this.textname.Text;
-            info.Surname = this.textsurname.Text;
-            info.Document = this.textdocument.Text;
-            // Age text must parse as a 16-bit integer; empty or non-numeric input throws here
-            // before any request is sent.
-            info.Age = Convert.ToInt16(textage.Text);
-            info.Phone = this.textphone.Text;
+            // Age text must parse as a 16-bit integer; empty or non-numeric input is refused
+            // before anything changes or any request is sent.
+            short age;
+            if (!short.TryParse(textage.Text, out age))
+            {
+                Toast.MakeText(_activity, "La edad debe ser un número", ToastLength.Short).Show();
+                return;
+            }
+            info.Name = textname.Text;
+            info.Surname = textsurname.Text;
+            info.Document = textdocument.Text;
+            info.Age = age;
+            info.Phone = textphone.Text;
 
             var resServAcc = new ResidentsServiceAccess(SolderaApp.PHAPIURL)
             {
                 AuthToken = SolderaApp.ServiceAppSecret
             };
-            // Confirmation and navigation come before the awaited edit call, whose result is
-            // ignored.
-            Toast.MakeText(_activity, "Se edito el residente", ToastLength.Short).Show();
-            _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
-
             APIResponse<bool> docResponse;
             APIResponse<bool> docResidents =
                 await resServAcc.EditResident(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
 
             docResponse = docResidents;
+            // Confirmation and navigation come only when the edit succeeds.
+            if (docResponse.Result)
+            {
+                Toast.MakeText(_activity, "Se edito el residente", ToastLength.Short).Show();
+                _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
+            }
 
         }
         public override Java.Lang.Object GetGroup(int groupPosition)

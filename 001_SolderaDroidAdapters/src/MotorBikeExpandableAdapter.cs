@@ -27,16 +27,8 @@ namespace Soldera.Droid.Adapters
         Context context;
         List<Vehicle> listGroup;
         Activity _activity;
-        EditText textBrand, textModel, textColor, textPlates, textLine, textDisplacement;
         Spinner serviceType;
-        EditText textCapacity;
         Spinner gasType;
-        EditText textTransitLicense, textChassis, textEngine;
-        /// <summary>
-        /// Vehicle the handlers act on; replaced on each child build, so it is the last one
-        /// rendered.
-        /// </summary>
-        Vehicle info = new Vehicle();
         public MotorBikeExpandableAdapter(Activity activity, List<Vehicle> listGroup)
         {
             this._activity = activity;
@@ -60,59 +52,57 @@ namespace Soldera.Droid.Adapters
             var spinner = serviceType;
             var spinner_gas = gasType;
             var item = listGroup[groupPosition];
-            // Assigns the list entry itself, so spinner and edit changes modify the object in
-            // listGroup.
-            info = item;
+            // The handlers get the list entry itself, so spinner and edit changes modify this
+            // row's object in listGroup.
             var car = _activity.LayoutInflater.Inflate(Resource.Layout.row_car, parent, false);
             spinner = car.FindViewById<Spinner>(Resource.Id.spinnerServiceType);
-            spinner.ItemSelected += spinnerService_ItemSelected;
+            spinner.ItemSelected += (sender, e) => spinnerService_ItemSelected(item, sender, e);
             var adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.serviceTypeArray, Android.Resource.Layout.SimpleSpinnerItem);
             adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
             spinner.Adapter = adapter;
             // Spinner position equals the Service value minus one, matching serviceTypeArray
             // order.
-            spinner.SetSelection((int)info.Service - 1);
+            spinner.SetSelection((int)item.Service - 1);
 
             spinner_gas = car.FindViewById<Spinner>(Resource.Id.spinnerGasType);
-            spinner_gas.ItemSelected += spinnerGas_ItemSelected;
+            spinner_gas.ItemSelected += (sender, e) => spinnerGas_ItemSelected(item, sender, e);
             var adapter_gas = ArrayAdapter.CreateFromResource(_activity, Resource.Array.gastypeArray, Android.Resource.Layout.SimpleSpinnerItem);
             adapter_gas.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
             spinner_gas.Adapter = adapter_gas;
             // Spinner position equals the Gas value minus one; a Gas of 3 selects position 2,
             // which must line up with gastypeArray.
-            spinner_gas.SetSelection((int)info.Gas - 1);
+            spinner_gas.SetSelection((int)item.Gas - 1);
 
             var editMotorBike = car.FindViewById<ImageButton>(Resource.Id.btnEditCar);
             var deleteMotorBike = car.FindViewById<ImageButton>(Resource.Id.btnDeleteCar);
-            // These fields are shared across rows and overwritten on each build, so edits read the
-            // form inflated last.
-            textBrand = car.FindViewById<EditText>(Resource.Id.editBrand);
-            textModel = car.FindViewById<EditText>(Resource.Id.editModel);
-            textColor = car.FindViewById<EditText>(Resource.Id.editColor);
-            textPlates = car.FindViewById<EditText>(Resource.Id.editPlates);
-            textLine = car.FindViewById<EditText>(Resource.Id.editLine);
-            textDisplacement = car.FindViewById<EditText>(Resource.Id.editDisplacement);
-            textCapacity = car.FindViewById<EditText>(Resource.Id.editCapacity);
-            textTransitLicense = car.FindViewById<EditText>(Resource.Id.editTransitlicense);
-            textChassis = car.FindViewById<EditText>(Resource.Id.editChassis);
-            textEngine = car.FindViewById<EditText>(Resource.Id.editEngine);
-            this.textBrand.Text = item.Brand;
+            // The edit handler reads this form's own fields.
+            var textBrand = car.FindViewById<EditText>(Resource.Id.editBrand);
+            var textModel = car.FindViewById<EditText>(Resource.Id.editModel);
+            var textColor = car.FindViewById<EditText>(Resource.Id.editColor);
+            var textPlates = car.FindViewById<EditText>(Resource.Id.editPlates);
+            var textLine = car.FindViewById<EditText>(Resource.Id.editLine);
+            var textDisplacement = car.FindViewById<EditText>(Resource.Id.editDisplacement);
+            var textCapacity = car.FindViewById<EditText>(Resource.Id.editCapacity);
+            var textTransitLicense = car.FindViewById<EditText>(Resource.Id.editTransitlicense);
+            var textChassis = car.FindViewById<EditText>(Resource.Id.editChassis);
+            var textEngine = car.FindViewById<EditText>(Resource.Id.editEngine);
+            textBrand.Text = item.Brand;
             // Model and Capacity are numbers shown as text and parsed back on edit.
-            this.textModel.Text = item.Model.ToString();
-            this.textColor.Text = item.Color;
-            this.textPlates.Text = item.Plates;
-            this.textLine.Text = item.Line;
-            this.textDisplacement.Text = item.Displacement;
-            this.textCapacity.Text = item.Capacity.ToString();
-            this.textTransitLicense.Text = item.TransitLicense;
-            this.textChassis.Text = item.Chassis;
-            this.textEngine.Text = item.Engine;
-            editMotorBike.Click += EditMotorBike_Click;
-            deleteMotorBike.Click += DeleteMotorBike_CLick;
+            textModel.Text = item.Model.ToString();
+            textColor.Text = item.Color;
+            textPlates.Text = item.Plates;
+            textLine.Text = item.Line;
+            textDisplacement.Text = item.Displacement;
+            textCapacity.Text = item.Capacity.ToString();
+            textTransitLicense.Text = item.TransitLicense;
+            textChassis.Text = item.Chassis;
+            textEngine.Text = item.Engine;
+            editMotorBike.Click += (sender, e) => EditMotorBike_Click(item, textBrand, textModel, textColor, textPlates, textLine, textDisplacement, textCapacity, textTransitLicense, textChassis, textEngine);
+            deleteMotorBike.Click += (sender, e) => DeleteMotorBike_CLick(item);
             return car;
         }
 
-        void spinnerGas_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+        void spinnerGas_ItemSelected(Vehicle info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
             Spinner spinner = (Spinner)sender;
             switch (e.Position)
@@ -137,7 +127,7 @@ namespace Soldera.Droid.Adapters
             }
         }
 
-        void spinnerService_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+        void spinnerService_ItemSelected(Vehicle info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
             Spinner spinner = (Spinner)sender;
             switch (e.Position)
@@ -152,15 +142,15 @@ namespace Soldera.Droid.Adapters
                     break;
             }
         }
-        void DeleteMotorBike_CLick(object sender, EventArgs e)
+        void DeleteMotorBike_CLick(Vehicle info)
         {
             AlertDialog.Builder dialog = new AlertDialog.Builder(_activity);
             dialog.SetTitle("Esta seguro!");
             dialog.SetMessage("Al eliminar la moto la información no se puede recuperar");
-            dialog.SetNeutralButton("Eliminar", delegate { Delete(); });
+            dialog.SetNeutralButton("Eliminar", delegate { Delete(info); });
             dialog.Show();
         }
-        async void Delete()
+        async void Delete(Vehicle info)
         {
 
             APIResponse<bool> docResponse;
@@ -182,35 +172,42 @@ namespace Soldera.Droid.Adapters
             }
 
         }
-        async void EditMotorBike_Click(object sender, EventArgs e)
+        async void EditMotorBike_Click(Vehicle info, EditText textBrand, EditText textModel, EditText textColor, EditText textPlates, EditText textLine, EditText textDisplacement, EditText textCapacity, EditText textTransitLicense, EditText textChassis, EditText textEngine)
         {
-            info.Brand = this.textBrand.Text;
-            // Model and Capacity must parse as 16-bit integers; empty or non-numeric text throws
-            // before the request is sent.
-            info.Model = Convert.ToInt16(this.textModel.Text);
-            info.Color = this.textColor.Text;
-            info.Plates = this.textPlates.Text;
-            info.Line = this.textLine.Text;
-            info.Displacement = this.textDisplacement.Text;
-            info.Capacity = Convert.ToInt16(textCapacity.Text);
-            info.TransitLicense = this.textTransitLicense.Text;
-            info.Chassis = this.textChassis.Text;
-            info.Engine = this.textEngine.Text;
+            // Model and Capacity must parse as 16-bit integers; empty or non-numeric text is
+            // refused before anything changes or the request is sent.
+            short model, capacity;
+            if (!short.TryParse(textModel.Text, out model) || !short.TryParse(textCapacity.Text, out capacity))
+            {
+                Toast.MakeText(_activity, "El modelo y la capacidad deben ser números", ToastLength.Short).Show();
+                return;
+            }
+            info.Brand = textBrand.Text;
+            info.Model = model;
+            info.Color = textColor.Text;
+            info.Plates = textPlates.Text;
+            info.Line = textLine.Text;
+            info.Displacement = textDisplacement.Text;
+            info.Capacity = capacity;
+            info.TransitLicense = textTransitLicense.Text;
+            info.Chassis = textChassis.Text;
+            info.Engine = textEngine.Text;
             var vhcServAcc = new VehicleServiceAccess(SolderaApp.PHAPIURL)
             {
                 AuthToken = SolderaApp.ServiceAppSecret
             };
-
-            // Toast and navigation happen before the awaited edit call, and the response is not
-            // checked.
-            Toast.MakeText(_activity, "Se edito la moto", ToastLength.Short).Show();
-            _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
 
             APIResponse<bool> docResponse;
             APIResponse<bool> docVehicle =
                 await vhcServAcc.EditVehicle(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
 
             docResponse = docVehicle;
+            // Toast and navigation happen only when the edit succeeds.
+            if (docResponse.Result)
+            {
+                Toast.MakeText(_activity, "Se edito la moto", ToastLength.Short).Show();
+                _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
+            }
 
         }
         public override Java.Lang.Object GetGroup(int groupPosition)

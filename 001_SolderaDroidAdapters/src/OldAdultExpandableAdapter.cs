@@ -24,14 +24,7 @@ namespace Soldera.Droid.Adapters
 		private Context context;
 		private List<Resident> listGroup;
 		private Activity _activity;
-		private EditText textname, textsurname, textdocument, textage, textphone;
 		Spinner gendertype;
-		/// <summary>
-		/// Holds the resident that GetChildView bound most recently. The spinner, edit and delete
-		/// handlers all act on this object, so they apply to whichever child card was inflated
-		/// last.
-		/// </summary>
-		Resident info = new Resident();
 
 		public OldAdultExpandableAdapter(Activity activity, List<Resident> listGroup)
 		{
@@ -58,29 +51,28 @@ namespace Soldera.Droid.Adapters
 		public override View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent)
 		{
 			var item = listGroup[groupPosition];
-			// info points at the list element itself, so spinner and edit changes are written
-			// straight into listGroup.
-			info = item;
+			// The handlers get the list element itself, so spinner and edit changes are written
+			// straight into this card's resident in listGroup.
 			// A new view is inflated on each call and convertView is ignored, so each card gets
 			// exactly one set of handlers.
 			View v = _activity.LayoutInflater.Inflate(Resource.Layout.oldAdultEditCardV, parent, false);
 			gendertype = v.FindViewById<Spinner>(Resource.Id.spinnerGenderType);
-			gendertype.ItemSelected += spinnerOldAdult_IteSelected;
+			gendertype.ItemSelected += (sender, e) => spinnerOldAdult_IteSelected(item, sender, e);
 			var adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.genderTypes, Android.Resource.Layout.SimpleSpinnerItem);
 			adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
 			gendertype.Adapter = adapter;
 			// GenderType is read as 1-based while spinner positions are 0-based. A value of 1
 			// selects position 0, and 3 selects position 2. The genderTypes array order must match
 			// the enum order.
-			gendertype.SetSelection((int)info.GenderType - 1);
+			gendertype.SetSelection((int)item.GenderType - 1);
 
 			ImageButton edit = v.FindViewById<ImageButton>(Resource.Id.btnEditResident);
 			ImageButton delete = v.FindViewById<ImageButton>(Resource.Id.btnDeleteResident);
-			textname = v.FindViewById<EditText>(Resource.Id.txtNameOldAdult);
-			textsurname = v.FindViewById<EditText>(Resource.Id.txtSurnameOldAdult);
-			textdocument = v.FindViewById<EditText>(Resource.Id.txtIDOldAdult);
-			textage = v.FindViewById<EditText>(Resource.Id.txtAgeOldAdult);
-			textphone = v.FindViewById<EditText>(Resource.Id.txtPhoneOldAdult);
+			var textname = v.FindViewById<EditText>(Resource.Id.txtNameOldAdult);
+			var textsurname = v.FindViewById<EditText>(Resource.Id.txtSurnameOldAdult);
+			var textdocument = v.FindViewById<EditText>(Resource.Id.txtIDOldAdult);
+			var textage = v.FindViewById<EditText>(Resource.Id.txtAgeOldAdult);
+			var textphone = v.FindViewById<EditText>(Resource.Id.txtPhoneOldAdult);
 
 			textname.Text = item.Name;
 			textsurname.Text = item.Surname;
@@ -88,20 +80,20 @@ namespace Soldera.Droid.Adapters
 			textage.Text = item.Age.ToString();
 			textphone.Text = item.Phone;
 
-			edit.Click += editClick_Resident;
-			delete.Click += deleteCLick_Resident;
+			edit.Click += (sender, e) => editClick_Resident(item, textname, textsurname, textdocument, textage, textphone);
+			delete.Click += (sender, e) => deleteCLick_Resident(item);
 
 			return v;
 		}
 
-		void deleteCLick_Resident(object sender, EventArgs e)
+		void deleteCLick_Resident(Resident info)
 		{
 			Android.Support.V7.App.AlertDialog.Builder alertDelete = new Android.Support.V7.App.AlertDialog.Builder(_activity);
 			alertDelete.SetTitle("Esta seguro!");
 			alertDelete.SetMessage("Al eliminar el residente la información no se puede recuperar");
 			alertDelete.SetNeutralButton("Eliminar", (c, ev) =>
 			{
-				Delete();
+				Delete(info);
 
 			});
 			alertDelete.Show();
@@ -111,7 +103,7 @@ namespace Soldera.Droid.Adapters
 		/// Deletes info from the current user's first property. On success it shows a toast and
 		/// opens PropertiesActivity with request code 3. A false result does nothing.
 		/// </summary>
-		private async void Delete()
+		private async void Delete(Resident info)
 		{
 			var propertymodel = new Soldera.SA.PHSA.ResidentsServiceAccess(SolderaApp.PHAPIURL)
 			{
@@ -126,7 +118,7 @@ namespace Soldera.Droid.Adapters
 				_activity.StartActivityForResult(typeof(PropertiesActivity), 3);
 			}
 		}
-		void spinnerOldAdult_IteSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+		void spinnerOldAdult_IteSelected(Resident info, object sender, AdapterView.ItemSelectedEventArgs e)
 		{
 			var spinner = sender as Spinner;
 
@@ -151,26 +143,34 @@ namespace Soldera.Droid.Adapters
 		/// <summary>
 		/// Copies the edited fields back into info, then sends info to the service.
 		/// </summary>
-		private async void editClick_Resident(object sender, EventArgs e)
+		private async void editClick_Resident(Resident info, EditText textname, EditText textsurname, EditText textdocument, EditText textage, EditText textphone)
 		{
+			// Empty or non-numeric text and values outside -32768..32767 are refused before
+			// anything changes.
+			short age;
+			if (!short.TryParse(textage.Text, out age))
+			{
+				Toast.MakeText(_activity, "La edad debe ser un número", ToastLength.Long).Show();
+				return;
+			}
 			info.Name = textname.Text;
 			info.Surname = textsurname.Text;
 			info.Document = textdocument.Text;
-			// Convert.ToInt16 throws on empty or non-numeric text and on values outside
-			// -32768..32767.
-			info.Age = Convert.ToInt16(textage.Text);
+			info.Age = age;
 			info.Phone = textphone.Text;
 			var residentmodel = new Soldera.SA.PHSA.ResidentsServiceAccess(SolderaApp.PHAPIURL)
 			{
 				AuthToken = SolderaApp.ServiceAppSecret
 			};
 
-			// The toast and navigation run before EditResident is awaited, and the result is never
-			// inspected.
-			Toast.MakeText(_activity, "Se edito el residente", ToastLength.Long).Show();
-			_activity.StartActivityForResult(typeof(PropertiesActivity), 3);
 			//Result
 			var result = await residentmodel.EditResident(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
+			// The toast and navigation run only when the edit succeeds.
+			if (result.Result)
+			{
+				Toast.MakeText(_activity, "Se edito el residente", ToastLength.Long).Show();
+				_activity.StartActivityForResult(typeof(PropertiesActivity), 3);
+			}
 		}
 		public override Java.Lang.Object GetGroup(int groupPosition)
 		{

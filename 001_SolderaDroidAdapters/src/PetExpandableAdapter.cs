@@ -25,14 +25,7 @@ namespace Soldera.Droid.Adapters
         Context context;
         List<Pet> listGroup;
         Activity _activity;
-        EditText textBreed;
-        EditText textName;
         Spinner typePet;
-        /// <summary>
-        /// The pet the edit, delete and spinner handlers act on; each call to GetChildView replaces
-        /// it with the pet of the group being drawn.
-        /// </summary>
-        Pet info = new Pet();
 
         public PetExpandableAdapter(Activity activity, List<Pet> listGroup)
         {
@@ -60,47 +53,44 @@ namespace Soldera.Droid.Adapters
         {
             var detallePedido = typePet;
             var headerInfo = listGroup[groupPosition];
-            // Handlers act on this shared field, not on the group they were wired from, so they
-            // use whichever pet was drawn last.
-            this.info = headerInfo;
+            // Handlers act on the pet of the group they were wired from.
             // convertView is never reused; a fresh form is inflated on every call, so each new
             // view gets its own fresh handlers.
             View view = _activity.LayoutInflater.Inflate(Resource.Layout.PetItem, parent, false);
             detallePedido = view.FindViewById<Spinner>(Resource.Id.spinnerUpPet);
-            detallePedido.ItemSelected += spinnerPet_ItemSelected;
+            detallePedido.ItemSelected += (sender, e) => spinnerPet_ItemSelected(headerInfo, sender, e);
             var adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.petArray, Android.Resource.Layout.SimpleSpinnerItem);
             adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
             detallePedido.Adapter = adapter;
             // PetType values are taken as starting at 1 while spinner positions start at 0, so a
             // type of 3 selects position 2. A type of 0 gives -1.
-            detallePedido.SetSelection((int)info.PetType - 1);
+            detallePedido.SetSelection((int)headerInfo.PetType - 1);
             var btEdit = view.FindViewById<ImageButton>(Resource.Id.petEditButton);
             var btDelete = view.FindViewById<ImageButton>(Resource.Id.petDeleteButton);
-            this.textBreed = view.FindViewById<EditText>(Resource.Id.textBreedPet);
-            this.textName = view.FindViewById<EditText>(Resource.Id.textUpInformationPet);
-            this.textBreed.Text = headerInfo.Breed;
-            this.textName.Text = headerInfo.Name;
-            // These fields now point at this view's EditTexts; the edit handler reads whichever
-            // form was inflated last.
-            btEdit.Click += EditPet_Click;
-            btDelete.Click += DeletePet_Click;
+            var textBreed = view.FindViewById<EditText>(Resource.Id.textBreedPet);
+            var textName = view.FindViewById<EditText>(Resource.Id.textUpInformationPet);
+            textBreed.Text = headerInfo.Breed;
+            textName.Text = headerInfo.Name;
+            // The edit handler reads this view's own EditTexts.
+            btEdit.Click += (sender, e) => EditPet_Click(headerInfo, textBreed, textName);
+            btDelete.Click += (sender, e) => DeletePet_Click(headerInfo);
 
             return view;
         }
 
-        private void DeletePet_Click(object sender, EventArgs e)
+        private void DeletePet_Click(Pet info)
         {
             Android.Support.V7.App.AlertDialog.Builder alert = new Android.Support.V7.App.AlertDialog.Builder(_activity);
             alert.SetTitle("Esta seguro!");
             alert.SetMessage("Al eliminar la Mascota la información no se puede recuperar");
             alert.SetNeutralButton("Eliminar", (c, d) =>
             {
-                Delete();
+                Delete(info);
             });
             alert.Show();
         }
 
-        private async void Delete()
+        private async void Delete(Pet info)
         {
             PetsServiceAccess petsService = new PetsServiceAccess(SolderaApp.PHAPIURL) { AuthToken = SolderaApp.ServiceAppSecret };
             APIResponse<bool> propertyEditResponse = await petsService.DeletePet(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
@@ -113,7 +103,7 @@ namespace Soldera.Droid.Adapters
             }
         }
 
-        private void spinnerPet_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+        private void spinnerPet_ItemSelected(Pet info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
             Spinner spinner = sender as Spinner;
             // Positions follow the order of the petArray resource; a position above 5 leaves
@@ -141,18 +131,20 @@ namespace Soldera.Droid.Adapters
             }
         }
 
-        private async void EditPet_Click(object sender, EventArgs e)
+        private async void EditPet_Click(Pet info, EditText textBreed, EditText textName)
         {
-            // The edited text is copied into the shared pet before the request is built.
-            this.info.Breed = textBreed.Text;
-            this.info.Name = textName.Text;
+            // The edited text is copied into the row's pet before the request is built.
+            info.Breed = textBreed.Text;
+            info.Name = textName.Text;
             PetsServiceAccess petsService = new PetsServiceAccess(SolderaApp.PHAPIURL) { AuthToken = SolderaApp.ServiceAppSecret };
 
-            // The success toast and navigation run before EditPet is awaited, so they appear
-            // whatever the service answers.
-            Toast.MakeText(_activity, "Se edito la mascota", ToastLength.Long).Show();
-            _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
             APIResponse<bool> propertyEditResponse = await petsService.EditPet(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
+            // The success toast and navigation run only when the service reports true.
+            if (propertyEditResponse.Result == true)
+            {
+                Toast.MakeText(_activity, "Se edito la mascota", ToastLength.Long).Show();
+                _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
+            }
 
 
         }

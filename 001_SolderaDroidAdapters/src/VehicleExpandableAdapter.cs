@@ -26,25 +26,9 @@ namespace Soldera.Droid.Adapters
         Context context;
         List<Vehicle> listGroup;
         Activity _activity;
-        EditText textBrand;
-        EditText textModel;
-        EditText textColor;
-        EditText textPlates;
-        EditText textLine;
-        EditText textDisplacement;
-        EditText textBodyWork;
-        EditText textCapacity;
-        EditText textTransitLicense;
-        EditText textChassis;
-        EditText textEngine;
         Spinner typeVehicle;
         Spinner typeService;
         Spinner typeGas;
-        /// <summary>
-        /// The vehicle the handlers act on; each GetChildView call overwrites it with the vehicle
-        /// being drawn, so edit, delete and spinner changes go to the last one drawn.
-        /// </summary>
-        Vehicle info = new Vehicle();
 
         public VehicleExpandableAdapter(Activity activity, List<Vehicle> listGroup)
         {
@@ -74,81 +58,79 @@ namespace Soldera.Droid.Adapters
             var gas = typeGas;
 
             var headerInfo = listGroup[groupPosition];
-            // The shared field now refers to the list entry itself, so spinner changes alter that
-            // vehicle in listGroup.
-            this.info = headerInfo;
+            // The handlers get the list entry itself, so edit, delete and spinner changes alter
+            // this row's vehicle in listGroup.
 
             View view = _activity.LayoutInflater.Inflate(Resource.Layout.VehiclesItem, parent, false);
             tipoVehiculo = view.FindViewById<Spinner>(Resource.Id.spinnerVehicle);
-            tipoVehiculo.ItemSelected += spinnerVehicle_ItemSelected;
+            tipoVehiculo.ItemSelected += (sender, e) => spinnerVehicle_ItemSelected(headerInfo, sender, e);
             var adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.spinnerVehicle, Android.Resource.Layout.SimpleSpinnerItem);
             adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
             tipoVehiculo.Adapter = adapter;
             // The three enums are taken as starting at 1 and the spinners at 0, so a vehicleTypes
             // of 2 selects position 1. A value of 0 gives -1.
-            tipoVehiculo.SetSelection((int)info.vehicleTypes - 1);
+            tipoVehiculo.SetSelection((int)headerInfo.vehicleTypes - 1);
 
             servicio = view.FindViewById<Spinner>(Resource.Id.spinnerService);
             // Setting the adapter and selection after wiring ItemSelected lets the spinner fire
-            // this handler, which writes the matching value back into info.
-            servicio.ItemSelected += spinnerService_ItemSelected;
+            // this handler, which writes the matching value back into the vehicle.
+            servicio.ItemSelected += (sender, e) => spinnerService_ItemSelected(headerInfo, sender, e);
             var adapter1 = ArrayAdapter.CreateFromResource(_activity, Resource.Array.spinnerServices, Android.Resource.Layout.SimpleSpinnerItem);
             adapter1.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
             servicio.Adapter = adapter1;
-            servicio.SetSelection((int)info.Service - 1);
+            servicio.SetSelection((int)headerInfo.Service - 1);
 
             gas = view.FindViewById<Spinner>(Resource.Id.spinnerGasVehicle);
-            gas.ItemSelected += spinnerGas_ItemSelected;
+            gas.ItemSelected += (sender, e) => spinnerGas_ItemSelected(headerInfo, sender, e);
             var adapter2 = ArrayAdapter.CreateFromResource(_activity, Resource.Array.gasSpinner, Android.Resource.Layout.SimpleSpinnerItem);
             adapter2.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
             gas.Adapter = adapter2;
-            gas.SetSelection((int)info.Gas - 1);
+            gas.SetSelection((int)headerInfo.Gas - 1);
 
             var btEdit = view.FindViewById<ImageButton>(Resource.Id.editVehicleBtn);
             var btDelete = view.FindViewById<ImageButton>(Resource.Id.deleteVehicleBtn);
-            this.textBrand = view.FindViewById<EditText>(Resource.Id.textBrandVehicle);
-            this.textModel = view.FindViewById<EditText>(Resource.Id.textModelVehicle);
-            this.textColor = view.FindViewById<EditText>(Resource.Id.textColorVehicle);
-            this.textPlates = view.FindViewById<EditText>(Resource.Id.textPlatesVehicle);
-            this.textLine = view.FindViewById<EditText>(Resource.Id.textLineVehicle);
-            this.textDisplacement = view.FindViewById<EditText>(Resource.Id.textDisplacementVehicle);
-            this.textBodyWork = view.FindViewById<EditText>(Resource.Id.textBodyWorkVehicle);
-            this.textCapacity = view.FindViewById<EditText>(Resource.Id.textCapacityVehicle);
-            this.textTransitLicense = view.FindViewById<EditText>(Resource.Id.textTrasitLicenseVehicle);
-            this.textChassis = view.FindViewById<EditText>(Resource.Id.textChasisVehicle);
-            this.textEngine = view.FindViewById<EditText>(Resource.Id.textEnginerVehicle);
-            this.textBrand.Text = headerInfo.Brand;
-            // Model and Capacity are numbers shown as text; on save they are parsed back with
-            // Convert.ToInt16.
-            this.textModel.Text = headerInfo.Model.ToString();
-            this.textColor.Text = headerInfo.Color;
-            this.textPlates.Text = headerInfo.Plates;
-            this.textLine.Text = headerInfo.Line;
-            this.textDisplacement.Text = headerInfo.Displacement;
-            this.textBodyWork.Text = headerInfo.BodyWork;
-            this.textCapacity.Text = headerInfo.Capacity.ToString();
-            this.textTransitLicense.Text = headerInfo.TransitLicense;
-            this.textChassis.Text = headerInfo.Chassis;
-            this.textEngine.Text = headerInfo.Engine;
-            btEdit.Click += EditVehicle_Click;
-            btDelete.Click += DeleteVehicle_CLick;
+            var textBrand = view.FindViewById<EditText>(Resource.Id.textBrandVehicle);
+            var textModel = view.FindViewById<EditText>(Resource.Id.textModelVehicle);
+            var textColor = view.FindViewById<EditText>(Resource.Id.textColorVehicle);
+            var textPlates = view.FindViewById<EditText>(Resource.Id.textPlatesVehicle);
+            var textLine = view.FindViewById<EditText>(Resource.Id.textLineVehicle);
+            var textDisplacement = view.FindViewById<EditText>(Resource.Id.textDisplacementVehicle);
+            var textBodyWork = view.FindViewById<EditText>(Resource.Id.textBodyWorkVehicle);
+            var textCapacity = view.FindViewById<EditText>(Resource.Id.textCapacityVehicle);
+            var textTransitLicense = view.FindViewById<EditText>(Resource.Id.textTrasitLicenseVehicle);
+            var textChassis = view.FindViewById<EditText>(Resource.Id.textChasisVehicle);
+            var textEngine = view.FindViewById<EditText>(Resource.Id.textEnginerVehicle);
+            textBrand.Text = headerInfo.Brand;
+            // Model and Capacity are numbers shown as text; on save they are parsed back as Int16.
+            textModel.Text = headerInfo.Model.ToString();
+            textColor.Text = headerInfo.Color;
+            textPlates.Text = headerInfo.Plates;
+            textLine.Text = headerInfo.Line;
+            textDisplacement.Text = headerInfo.Displacement;
+            textBodyWork.Text = headerInfo.BodyWork;
+            textCapacity.Text = headerInfo.Capacity.ToString();
+            textTransitLicense.Text = headerInfo.TransitLicense;
+            textChassis.Text = headerInfo.Chassis;
+            textEngine.Text = headerInfo.Engine;
+            btEdit.Click += (sender, e) => EditVehicle_Click(headerInfo, textBrand, textModel, textColor, textPlates, textLine, textDisplacement, textBodyWork, textCapacity, textTransitLicense, textChassis, textEngine);
+            btDelete.Click += (sender, e) => DeleteVehicle_CLick(headerInfo);
 
             return view;
         }
 
-        private void DeleteVehicle_CLick(object sender, EventArgs e)
+        private void DeleteVehicle_CLick(Vehicle info)
         {
             Android.Support.V7.App.AlertDialog.Builder alert = new Android.Support.V7.App.AlertDialog.Builder(_activity);
             alert.SetTitle("Esta seguro!");
             alert.SetMessage("Al eliminar el Vehiculo la información no se puede recuperar");
             alert.SetNeutralButton("Eliminar", (c, d) =>
             {
-                Delete();
+                Delete(info);
             });
             alert.Show();
         }
 
-        private async void Delete()
+        private async void Delete(Vehicle info)
         {
             VehicleServiceAccess vehicleEdit = new VehicleServiceAccess(SolderaApp.PHAPIURL) { AuthToken = SolderaApp.ServiceAppSecret };
             APIResponse<bool> propertyEditResponse = await vehicleEdit.DeleteVehicle(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
@@ -161,33 +143,40 @@ namespace Soldera.Droid.Adapters
             }
         }
 
-        private async void EditVehicle_Click(object sender, EventArgs e)
+        private async void EditVehicle_Click(Vehicle info, EditText textBrand, EditText textModel, EditText textColor, EditText textPlates, EditText textLine, EditText textDisplacement, EditText textBodyWork, EditText textCapacity, EditText textTransitLicense, EditText textChassis, EditText textEngine)
         {
-            this.info.Brand = textBrand.Text;
-            // Convert.ToInt16 throws on text that is not an integer or lies outside -32768 to
-            // 32767, which stops the save before any request. Empty text also throws; only null
-            // gives 0.
-            this.info.Model = Convert.ToInt16(textModel.Text);
-            this.info.Color = textColor.Text;
-            this.info.Plates = textPlates.Text;
-            this.info.Line = textLine.Text;
-            this.info.Displacement = textDisplacement.Text;
-            this.info.BodyWork = textBodyWork.Text;
-            this.info.Capacity = Convert.ToInt16(textCapacity.Text);
-            this.info.TransitLicense = textTransitLicense.Text;
-            this.info.Chassis = textChassis.Text;
-            this.info.Engine = textEngine.Text;
+            // Text that is not an integer, lies outside -32768 to 32767 or is empty stops the save
+            // before anything changes or any request is sent.
+            short model, capacity;
+            if (!short.TryParse(textModel.Text, out model) || !short.TryParse(textCapacity.Text, out capacity))
+            {
+                Toast.MakeText(_activity, "El modelo y la capacidad deben ser números", ToastLength.Long).Show();
+                return;
+            }
+            info.Brand = textBrand.Text;
+            info.Model = model;
+            info.Color = textColor.Text;
+            info.Plates = textPlates.Text;
+            info.Line = textLine.Text;
+            info.Displacement = textDisplacement.Text;
+            info.BodyWork = textBodyWork.Text;
+            info.Capacity = capacity;
+            info.TransitLicense = textTransitLicense.Text;
+            info.Chassis = textChassis.Text;
+            info.Engine = textEngine.Text;
             VehicleServiceAccess vehicleEdit = new VehicleServiceAccess(SolderaApp.PHAPIURL) { AuthToken = SolderaApp.ServiceAppSecret };
 
-            // The toast and navigation run before EditVehicle is awaited, so they show even if the
-            // service refuses the change.
-            Toast.MakeText(_activity, "Se edito el vehículo ", ToastLength.Long).Show();
-            _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
             APIResponse<bool> propertyEditResponse = await vehicleEdit.EditVehicle(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
+            // The toast and navigation run only when the service takes the change.
+            if (propertyEditResponse.Result == true)
+            {
+                Toast.MakeText(_activity, "Se edito el vehículo ", ToastLength.Long).Show();
+                _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
+            }
 
         }
 
-        private void spinnerVehicle_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+        private void spinnerVehicle_ItemSelected(Vehicle info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
             Spinner spinner = sender as Spinner;
 
@@ -219,7 +208,7 @@ namespace Soldera.Droid.Adapters
 
         }
 
-        private void spinnerService_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+        private void spinnerService_ItemSelected(Vehicle info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
             Spinner spinner = sender as Spinner;
 
@@ -241,7 +230,7 @@ namespace Soldera.Droid.Adapters
 
         }
        
-            private void spinnerGas_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+            private void spinnerGas_ItemSelected(Vehicle info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
             Spinner spinner = sender as Spinner;
             // Positions follow the order of the gasSpinner resource; a position above 4 leaves Gas
