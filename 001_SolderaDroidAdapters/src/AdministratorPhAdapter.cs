@@ -78,7 +78,7 @@ namespace Soldera.Droid.Adapters
 				item.FindViewById<TextView>(Resource.Id.tesxtConsultingAdminPh).Text = ph.Name;
 				// These calls are not awaited, so the count below uses the lists from the last
 				// fetch that finished. On the first render both lists are empty and the count
-				// shows 0.
+				// shows 0 until the messages come and the rows are drawn again.
 				getMessages();
 				getBinnacle();
 				// Counts messages that are unread by the current user.
@@ -94,7 +94,13 @@ namespace Soldera.Droid.Adapters
 		{
 			//Message
 			var messages = await SolderaApp.GetUserMessages();
+			// Draws the rows again only when the unread count has changed.
+			bool changed = messages.Count(x => x.HasUnRead(SolderaApp.currentUser.UserId)) != MsgLst.Count(x => x.HasUnRead(SolderaApp.currentUser.UserId));
 			MsgLst = messages;
+			if (changed)
+			{
+				NotifyDataSetChanged();
+			}
 
 		}
 		private async void getBinnacle()

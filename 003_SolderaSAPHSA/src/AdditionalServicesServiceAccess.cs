@@ -65,11 +65,10 @@ namespace Soldera.SA.PHSA
 
         public async Task<APIResponse<bool>> CreateAdditionalService(long phId, AdditionalService additionalService, string propertyCode)
         {
-            // propertyCode is inserted as given, without encoding, so characters such as '&' or
-            // '=' in it would split the query string.
+            // propertyCode is encoded, so characters such as '&' or '=' in it stay in the value.
             string urlAndParameters = "/AdditionalServices/Create?phId={0}&propertyCode={1}";
 
-            string serviceUrl = new System.Text.StringBuilder().AppendFormat(urlAndParameters, phId, propertyCode).ToString();
+            string serviceUrl = new System.Text.StringBuilder().AppendFormat(urlAndParameters, phId, httpRequestHelper.UrlEncode(propertyCode)).ToString();
 
             return await httpRequestHelper.Post<bool>(serviceUrl, additionalService);
         }

@@ -126,11 +126,10 @@ namespace Soldera.SA.PHSA
         public async Task<APIResponse<bool>> SetGuardRequestState(long phId, Guid guardRequestId, GuardRequestStates state, string URL)
         {
             // state is formatted by its enum name, so renaming a GuardRequestStates member changes
-            // what is sent. URL is inserted without encoding, and a URL containing '&' or '?'
-            // would break this query string.
+            // what is sent. URL is encoded, so a URL with its own '&' or '?' arrives whole.
             string urlAndParameters = "/Guards/SetGuardRequestState?authToken={0}&phId={1}&guardRequestId={2}&state={3}&URL={4}";
 
-            string serviceUrl = new System.Text.StringBuilder().AppendFormat(urlAndParameters, authToken, phId, guardRequestId, state, URL).ToString();
+            string serviceUrl = new System.Text.StringBuilder().AppendFormat(urlAndParameters, authToken, phId, guardRequestId, state, httpRequestHelper.UrlEncode(URL)).ToString();
 
             return await httpRequestHelper.Get<bool>(serviceUrl);
         }

@@ -126,12 +126,12 @@ namespace Soldera.SA.PHSA
         public async Task<APIResponse<bool>> SetOwnerUser(long phId, long userId, string code)
         {
 
-            // The code string is inserted as given, without encoding, so characters such as "&" or
-            // "=" in it would change the query; only the token is encoded, in its setter.
+            // The code is encoded here, so characters such as "&" or "=" in it stay in the value;
+            // the token is encoded in its setter.
             string sendOwnerInvitation = "/Properties/SetOwnerUser?authToken={0}&userId={1}&code={2}&phId={3}";
 
             StringBuilder urlSendOwnerInvitation = new StringBuilder();
-            urlSendOwnerInvitation.AppendFormat(sendOwnerInvitation, this.authToken, userId, code, phId);
+            urlSendOwnerInvitation.AppendFormat(sendOwnerInvitation, this.authToken, userId, httpRequestHelper.UrlEncode(code), phId);
 
             // This call changes ownership but is sent as a GET, with all its values in the query
             // string.
@@ -140,13 +140,13 @@ namespace Soldera.SA.PHSA
 
         public async Task<APIResponse<bool>> SendOwnerInvitation(long phId, long propertyId, string email, long? residentId, bool isOwner)
         {
-            // The email is inserted without encoding, so a "+" in it stays unencoded in the query.
+            // The email is encoded, so a "+" in it is not read as a space.
             // A null residentId is formatted as an empty string, giving "ResidentId=&IsOwner=...".
             string sendOwnerInvitation = "/Properties/SendOwnerInvitation?authToken={0}&phId={1}&email={2}&propertyId={3}&ResidentId={4}&IsOwner={5}";
             StringBuilder urlSendOwnerInvitation = new StringBuilder();
             // The argument order must match the placeholders: phId fills {1}, email {2} and
             // propertyId {3}. A bool formats as "True" or "False".
-            urlSendOwnerInvitation.AppendFormat(sendOwnerInvitation, this.authToken, phId, email, propertyId, residentId, isOwner);
+            urlSendOwnerInvitation.AppendFormat(sendOwnerInvitation, this.authToken, phId, httpRequestHelper.UrlEncode(email), propertyId, residentId, isOwner);
             return await httpRequestHelper.Get<bool>(urlSendOwnerInvitation.ToString());
         }
     }

@@ -4,6 +4,8 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json;
 using Soldera.Models.Consulting;
 using Soldera.Models.Phs;
@@ -61,6 +63,23 @@ namespace Soldera.Tests.Api
             return TestServer.StartAsync(JsonConvert.SerializeObject(store));
         }
 
+        /// <summary>One query value as a bare loopback server receives it from a client's call.</summary>
+        private static async Task<string> Received(string name, Func<string, Task> call)
+        {
+            string value = null;
+            var app = WebApplication.Create();
+            app.Urls.Add("http://127.0.0.1:0");
+            app.Run(context =>
+            {
+                value = context.Request.Query[name];
+                return context.Response.WriteAsync("{\"ResponseCode\":1,\"Result\":true}");
+            });
+            await app.StartAsync();
+            await call(app.Urls.First());
+            await app.DisposeAsync();
+            return value;
+        }
+
         [Fact]
         public async Task Properties()
         {
@@ -88,6 +107,9 @@ namespace Soldera.Tests.Api
             Assert.Equal(new long[] { 1, 4 }, ownedByAna.Results.Select(p => p.PropertyId));
 
             Assert.True((await api.SendOwnerInvitation(1, 4, "nuevo@correo.co", null, true)).Result);
+            Assert.Equal("ana+casa@correo.co", await Received("email", url => new PropertyServiceAccess(url).SendOwnerInvitation(1, 4, "ana+casa@correo.co", null, true)));
+            Assert.Equal("B 2&3", await Received("code", url => new PropertyServiceAccess(url).SetOwnerUser(1, 2, "B 2&3")));
+            Assert.Equal("B 2&3", await Received("propertyCode", url => new AdditionalServicesServiceAccess(url).CreateAdditionalService(1, new AdditionalService(), "B 2&3")));
             var unknown = await api.SendOwnerInvitation(1, 99, "nuevo@correo.co", null, true);
             Assert.False(unknown.Successful);
             Assert.Equal((int)APICodes.ParametersError, unknown.ResponseCode);
@@ -232,10 +254,10 @@ namespace Soldera.Tests.Api
             Assert.Equal(delivered.GuardRequestId, (await api.FindGuardRequests(1, new BinnaclePaginationQuery { GuardId = 1 })).Result.Results.Single().GuardRequestId);
             Assert.Equal(sent.GuardRequestId, (await api.FindGuardRequests(1, new BinnaclePaginationQuery { ReturnOnlyUnDelivered = true })).Result.Results.Single().GuardRequestId);
 
-            Assert.True((await api.SetGuardRequestState(1, sent.GuardRequestId, GuardRequestStates.PreselectedAccepted, "audios/respuesta.mp3")).Result);
+            Assert.True((await api.SetGuardRequestState(1, sent.GuardRequestId, GuardRequestStates.PreselectedAccepted, "audios/respuesta.mp3?v=2&tipo=voz")).Result);
             var answered = (await api.FindGuardRequest(1, sent.GuardRequestId)).Result;
             Assert.Equal(GuardRequestStates.PreselectedAccepted, answered.State);
-            Assert.Equal("audios/respuesta.mp3", answered.FileResponse);
+            Assert.Equal("audios/respuesta.mp3?v=2&tipo=voz", answered.FileResponse);
 
             string first = (await api.SetAWS(1, new byte[] { 1, 2, 3 })).Result;
             string second = (await api.SetAWS(1, new byte[] { 4 })).Result;

@@ -65,7 +65,8 @@ namespace Soldera.Tests.Api
                 }
             };
             Assert.Equal(3, profession.TotalConsultants);
-            Assert.Equal(0, new ConsultingProfession { Consultants = new List<User> { new User() } }.TotalConsultants);
+            // a leaf: no Children list, its own consultants still count
+            Assert.Equal(1, new ConsultingProfession { Consultants = new List<User> { new User() } }.TotalConsultants);
         }
 
         [Fact]

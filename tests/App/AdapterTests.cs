@@ -104,14 +104,10 @@ namespace Soldera.Tests.App
             Assert.Equal(new[] { "Parqueaderos 40", "Parqueaderos 0" }, Rows(app, full, Resource.Id.numTotalParkings));
             Assert.Equal(new[] { "Inmuebles 120", "Inmuebles 0" }, Rows(app, full, Resource.Id.numTotalProperties));
 
-            AdministratorPhAdapter adapter = null;
-            var list = List(app, a => adapter = new AdministratorPhAdapter(a, phs, true));
+            var list = List(app, a => new AdministratorPhAdapter(a, phs, true));
             Assert.Equal(new[] { "0", "0" }, Rows(app, list, Resource.Id.numUnreadMessage));
-            app.Device.WaitUntil(() =>
-            {
-                adapter.NotifyDataSetChanged();
-                return Rows(app, list, Resource.Id.numUnreadMessage).SequenceEqual(new[] { "1", "1" });
-            });
+            // the rows are drawn again once the messages have come, with nothing else done
+            app.Device.WaitUntil(() => Rows(app, list, Resource.Id.numUnreadMessage).SequenceEqual(new[] { "1", "1" }), 3000);
         }
 
         [Fact]

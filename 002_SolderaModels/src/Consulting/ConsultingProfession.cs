@@ -26,12 +26,11 @@ namespace Soldera.Models.Consulting
         {
             get
             {
-                // Any null along the way (Children, Consultants, or a child's Consultants) makes
-                // the whole count 0 rather than a partial sum.
+                // A null list (Children, Consultants, or a child's Consultants) counts as empty.
                 try
                 {
-                    int childrenCounter = Children.Select(c => c.Consultants.Count).Sum();
-                    return Consultants.Count + childrenCounter;
+                    int childrenCounter = Children?.Select(c => c.Consultants?.Count ?? 0).Sum() ?? 0;
+                    return (Consultants?.Count ?? 0) + childrenCounter;
                 }
                 catch (Exception)
                 {

@@ -63,7 +63,8 @@ namespace Soldera.Droid
 
             await Task.Run(() =>
             {
-                imgLoading.StartAnimation(anim);
+                // Views belong to the UI thread, so the animation is started there.
+                RunOnUiThread(() => imgLoading.StartAnimation(anim));
                 return;
             });
         }
