@@ -1,5 +1,5 @@
 // Stand-in for the Android host: the entry point that a device gives the app. It is compiled into
-// the app (see SolderaDroid.csproj) and hands the app to the stand-in device, which starts the
+// the app (see Soldera.Droid.csproj) and hands the app to the stand-in device, which starts the
 // activity marked MainLauncher.
 internal static class AndroidLauncher
 {

@@ -1,5 +1,5 @@
 // Replacement of the real web APIs (PHAPIURL and PacAPIURL), which cannot be had here: the routes
-// that the service-access clients of 003 call, served from the in-memory Store. No token is
+// that the service-access clients of Soldera.SA call, served from the in-memory Store. No token is
 // checked (sign-in services are not rebuilt) and no mail is sent.
 using System;
 using System.Collections.Generic;

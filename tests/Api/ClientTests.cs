@@ -19,7 +19,7 @@ using Xunit;
 namespace Soldera.Tests.Api
 {
     /// <summary>
-    /// Each client of 003 against the replacement server, started with the test's own data.
+    /// Each client of Soldera.SA against the replacement server, started with the test's own data.
     /// Ph 1 has properties 1 (user 1 owner), 2 (user 2 resident) and 3 (user 2 owner).
     /// </summary>
     public class ClientTests

@@ -9,7 +9,7 @@ using Xunit;
 namespace Soldera.Tests.Api
 {
     /// <summary>
-    /// The rules that the model classes of 002 carry.
+    /// The rules that the model classes of Soldera.Models carry.
     /// </summary>
     public class ModelTests
     {
