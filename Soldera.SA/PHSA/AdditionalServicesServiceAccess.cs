@@ -94,13 +94,13 @@ namespace Soldera.SA.PHSA
             return await httpRequestHelper.Post<bool>(serviceUrl, additionalService);
         }
 
-        public async Task<APIResponse<AdditionalService>> FindAdditionasServicePhById(long phId, long id)
+        public async Task<APIResponse<AdditionalService>> FindAdditionalServicePhById(long phId, long id)
         {
             // Only this lookup sends authToken; if AuthToken was never set, the parameter is sent
             // empty.
-            string sb = "/AdditionalServices/AdditionalService/{1}?authToken={0}&phId={2}";
+            string urlAndParameters = "/AdditionalServices/AdditionalService/{1}?authToken={0}&phId={2}";
 
-            string serviceUrl = new System.Text.StringBuilder().AppendFormat(sb, authToken, id, phId).ToString();
+            string serviceUrl = new System.Text.StringBuilder().AppendFormat(urlAndParameters, authToken, id, phId).ToString();
 
             return await httpRequestHelper.Get<AdditionalService>(serviceUrl);
         }

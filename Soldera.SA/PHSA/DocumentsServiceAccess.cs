@@ -95,9 +95,9 @@ namespace Soldera.SA.PHSA
         public async Task<APIResponse<Document>> FindDocumentPhById(long phId, Guid id)
         {
             // The only call here that sends authToken; an unset token yields an empty parameter.
-            string sb = "/Documents/Document/{1}?authToken={0}&phId={2}";
+            string urlAndParameters = "/Documents/Document/{1}?authToken={0}&phId={2}";
 
-            string serviceUrl = new System.Text.StringBuilder().AppendFormat(sb, authToken, id, phId).ToString();
+            string serviceUrl = new System.Text.StringBuilder().AppendFormat(urlAndParameters, authToken, id, phId).ToString();
 
             return await httpRequestHelper.Get<Document>(serviceUrl);
         }

@@ -139,14 +139,12 @@ namespace Soldera.SA.PHSA
             // Audio is sent as Base64 text inside a JSON body; this grows the payload by about a
             // third, e.g. 3,000 bytes become 4,000 characters. A null array throws before any
             // request is made.
-            var test = System.Convert.ToBase64String(audioB);
-
             // Every upload uses the same fixed name, so the service cannot tell uploads apart by
             // name.
             var file = new FileModel()
             {
                 Name = "audioTest",
-                Data = test
+                Data = System.Convert.ToBase64String(audioB)
             };
 
             string urlAndParameters = "/Guards/SetAWS?authToken={0}&phId={1}";

@@ -60,20 +60,20 @@ namespace Soldera.SA.PHSA
             return await httpRequestHelper.Post<PagedResponse<Property>>(urlProperties.ToString(), param);
         }
         /// <summary>
-        /// Find Ph By Id
+        /// Find Property By PH
         /// </summary>
         /// <param name="phId">PH Id</param>
         /// <param name="id">Id</param>
-        public async Task<APIResponse<Property>> FindPhById(long phId, long id)
+        public async Task<APIResponse<Property>> FindPropertyPhById(long phId, long id)
         {
             // Arguments are given as token, id, phId, so {1} puts the property id in the path, for
             // example id 12 and phId 4 give "/Properties/Property/12?authToken=...&phId=4".
-            string getPhById = "/Properties/Property/{1}?authToken={0}&phId={2}";
+            string getPropertyPhById = "/Properties/Property/{1}?authToken={0}&phId={2}";
 
-            StringBuilder urlGetPhById = new StringBuilder();
-            urlGetPhById.AppendFormat(getPhById, this.authToken, id, phId);
+            StringBuilder urlGetPropertyPhById = new StringBuilder();
+            urlGetPropertyPhById.AppendFormat(getPropertyPhById, this.authToken, id, phId);
 
-            return await httpRequestHelper.Get<Property>(urlGetPhById.ToString());
+            return await httpRequestHelper.Get<Property>(urlGetPropertyPhById.ToString());
         }
         /// <summary>
         /// Creates a new Property

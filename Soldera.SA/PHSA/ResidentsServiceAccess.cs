@@ -113,7 +113,7 @@ namespace Soldera.SA.PHSA
         /// </summary>
         /// <param name="phId">PH Id</param>
         /// <param name="id">Resident Id</param>
-        public async Task<APIResponse<Resident>> FindRPhById(long phId, long id)
+        public async Task<APIResponse<Resident>> FindResidentPhById(long phId, long id)
         {
             // This is the same route as FindResident but adds the token. With id 9 and phId 2 the
             // URL is "/Residents/Resident/9?authToken=...&phId=2".

@@ -88,10 +88,10 @@ namespace Soldera.Tests.Api
 
             long id = (await api.CreateProperty(1, new Property { Code = "D-9", GroupName = "Torre D" })).Result;
             Assert.Equal(5, id);
-            var created = (await api.FindPhById(1, id)).Result;
+            var created = (await api.FindPropertyPhById(1, id)).Result;
             created.Name = "Local D-9";
             Assert.True((await api.EditProperty(1, created)).Result);
-            Assert.Equal("Local D-9", (await api.FindPhById(1, id)).Result.Name);
+            Assert.Equal("Local D-9", (await api.FindPropertyPhById(1, id)).Result.Name);
             Assert.Equal(new[] { "Torre A", "Torre B", "Torre D" }, (await api.FindGroupNames(1)).Result);
 
             var page = (await api.FindProperties(1, new PropertiesPaginationQuery { Page = 1, PageSize = 0, ReturnTotal = true, UserResident = 2 })).Result;
@@ -129,7 +129,7 @@ namespace Soldera.Tests.Api
             Assert.Equal("Tomás", tomas.Name);
             tomas.Age = 11;
             Assert.True((await api.EditResident(1, tomas)).Result);
-            Assert.Equal(11, (await api.FindRPhById(1, 5)).Result.Age);
+            Assert.Equal(11, (await api.FindResidentPhById(1, 5)).Result.Age);
             Assert.True((await api.DeleteResident(1, tomas)).Result);
             Assert.False((await api.FindResident(1, 5)).Successful);
             Assert.False((await api.DeleteResident(1, tomas)).Successful);
@@ -207,7 +207,7 @@ namespace Soldera.Tests.Api
             Assert.Equal(3, (await api.FindAdditionalService(1, stored.AdditionalServiceId)).Result.properties.Single().PropertyId);
             stored.Company = CompanyType.TigoUne;
             Assert.True((await api.EditAdditionalService(1, stored)).Result);
-            Assert.Equal(CompanyType.TigoUne, (await api.FindAdditionasServicePhById(1, stored.AdditionalServiceId)).Result.Company);
+            Assert.Equal(CompanyType.TigoUne, (await api.FindAdditionalServicePhById(1, stored.AdditionalServiceId)).Result.Company);
             Assert.True((await api.DeleteAdditionalService(1, stored)).Result);
             Assert.False((await api.FindAdditionalService(1, stored.AdditionalServiceId)).Successful);
         }
