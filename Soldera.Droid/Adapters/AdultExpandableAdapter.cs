@@ -51,7 +51,7 @@ namespace Soldera.Droid.Adapters
             Spinner = view.FindViewById<Spinner>(Resource.Id.sGenderA);
             // The handler is attached before SetSelection, so the initial selection writes the
             // current gender back into the resident.
-            Spinner.ItemSelected += (sender, e) => spinnerAdult_IteSelected(listItem, sender, e);
+            Spinner.ItemSelected += (sender, e) => spinnerAdult_ItemSelected(listItem, sender, e);
             var Adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.genderType, Android.Resource.Layout.SimpleSpinnerItem);
             Adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
             Spinner.Adapter = Adapter;
@@ -79,7 +79,7 @@ namespace Soldera.Droid.Adapters
         /// Position order must match the genderType array: 0 male, 1 female, 2 other. Other
         /// positions leave info unchanged.
         /// </summary>
-        private void spinnerAdult_IteSelected(Resident info, object sender, AdapterView.ItemSelectedEventArgs e)
+        private void spinnerAdult_ItemSelected(Resident info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
             var SpinnerAdultType = sender as Spinner;
             switch (e.Position)

@@ -59,7 +59,7 @@ namespace Soldera.Droid.Adapters
             var editChildren = child.FindViewById<ImageButton>(Resource.Id.btnChildEdit);
             var deleteChildren = child.FindViewById<ImageButton>(Resource.Id.btnChildDelete);
             spinner = child.FindViewById<Spinner>(Resource.Id.spinnerChildren);
-            spinner.ItemSelected += (sender, e) => spinnerChildren_IteSelected(item, sender, e);
+            spinner.ItemSelected += (sender, e) => spinnerChildren_ItemSelected(item, sender, e);
             var adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.propertiesGenderTypes, Android.Resource.Layout.SimpleSpinnerItem);
             adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
             spinner.Adapter = adapter;
@@ -83,7 +83,7 @@ namespace Soldera.Droid.Adapters
             return child;
         }
 
-        void spinnerChildren_IteSelected(Resident info, object sender, AdapterView.ItemSelectedEventArgs e)
+        void spinnerChildren_ItemSelected(Resident info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
             Spinner spinner = (Spinner)sender;
             switch (e.Position)

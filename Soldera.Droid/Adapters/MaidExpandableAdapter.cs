@@ -54,7 +54,7 @@ namespace Soldera.Droid.Adapters
             // row's object held in listGroup.
             var maid = _activity.LayoutInflater.Inflate(Resource.Layout.row_maid, parent, false);
             spinner = maid.FindViewById<Spinner>(Resource.Id.spinnermaid);
-            spinner.ItemSelected += (sender, e) => spinnerMaid_IteSelected(item, sender, e);
+            spinner.ItemSelected += (sender, e) => spinnerMaid_ItemSelected(item, sender, e);
             var adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.propertiesGenderTypes, Android.Resource.Layout.SimpleSpinnerItem);
             adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
             spinner.Adapter = adapter;
@@ -78,11 +78,11 @@ namespace Soldera.Droid.Adapters
             // The view is newly inflated each time, so each button gets one fresh handler per
             // build.
             edit_Maid.Click += (sender, e) => EditMaid_Click(item, textname, textsurname, textdocument, textage, textphone);
-            deleteMaid.Click += (sender, e) => DeleteMaid_CLick(item);
+            deleteMaid.Click += (sender, e) => DeleteMaid_Click(item);
             return maid;
         }
 
-        void spinnerMaid_IteSelected(Resident info, object sender, AdapterView.ItemSelectedEventArgs e)
+        void spinnerMaid_ItemSelected(Resident info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
             Spinner spinner = (Spinner)sender;
             switch (e.Position)
@@ -100,7 +100,7 @@ namespace Soldera.Droid.Adapters
                     break;
             }
         }
-        void DeleteMaid_CLick(Resident info)
+        void DeleteMaid_Click(Resident info)
         {
             AlertDialog.Builder dialog = new AlertDialog.Builder(_activity);
             dialog.SetTitle("Esta seguro!");

@@ -98,7 +98,7 @@ namespace Soldera.Droid.Adapters
             textChassis.Text = item.Chassis;
             textEngine.Text = item.Engine;
             editMotorBike.Click += (sender, e) => EditMotorBike_Click(item, textBrand, textModel, textColor, textPlates, textLine, textDisplacement, textCapacity, textTransitLicense, textChassis, textEngine);
-            deleteMotorBike.Click += (sender, e) => DeleteMotorBike_CLick(item);
+            deleteMotorBike.Click += (sender, e) => DeleteMotorBike_Click(item);
             return car;
         }
 
@@ -142,7 +142,7 @@ namespace Soldera.Droid.Adapters
                     break;
             }
         }
-        void DeleteMotorBike_CLick(Vehicle info)
+        void DeleteMotorBike_Click(Vehicle info)
         {
             AlertDialog.Builder dialog = new AlertDialog.Builder(_activity);
             dialog.SetTitle("Esta seguro!");

@@ -57,7 +57,7 @@ namespace Soldera.Droid.Adapters
 			// exactly one set of handlers.
 			View v = _activity.LayoutInflater.Inflate(Resource.Layout.oldAdultEditCardV, parent, false);
 			gendertype = v.FindViewById<Spinner>(Resource.Id.spinnerGenderType);
-			gendertype.ItemSelected += (sender, e) => spinnerOldAdult_IteSelected(item, sender, e);
+			gendertype.ItemSelected += (sender, e) => spinnerOldAdult_ItemSelected(item, sender, e);
 			var adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.genderTypes, Android.Resource.Layout.SimpleSpinnerItem);
 			adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
 			gendertype.Adapter = adapter;
@@ -81,12 +81,12 @@ namespace Soldera.Droid.Adapters
 			textphone.Text = item.Phone;
 
 			edit.Click += (sender, e) => editClick_Resident(item, textname, textsurname, textdocument, textage, textphone);
-			delete.Click += (sender, e) => deleteCLick_Resident(item);
+			delete.Click += (sender, e) => deleteClick_Resident(item);
 
 			return v;
 		}
 
-		void deleteCLick_Resident(Resident info)
+		void deleteClick_Resident(Resident info)
 		{
 			Android.Support.V7.App.AlertDialog.Builder alertDelete = new Android.Support.V7.App.AlertDialog.Builder(_activity);
 			alertDelete.SetTitle("Esta seguro!");
@@ -118,7 +118,7 @@ namespace Soldera.Droid.Adapters
 				_activity.StartActivityForResult(typeof(PropertiesActivity), 3);
 			}
 		}
-		void spinnerOldAdult_IteSelected(Resident info, object sender, AdapterView.ItemSelectedEventArgs e)
+		void spinnerOldAdult_ItemSelected(Resident info, object sender, AdapterView.ItemSelectedEventArgs e)
 		{
 			var spinner = sender as Spinner;
 

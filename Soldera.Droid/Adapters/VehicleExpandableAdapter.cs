@@ -113,12 +113,12 @@ namespace Soldera.Droid.Adapters
             textChassis.Text = headerInfo.Chassis;
             textEngine.Text = headerInfo.Engine;
             btEdit.Click += (sender, e) => EditVehicle_Click(headerInfo, textBrand, textModel, textColor, textPlates, textLine, textDisplacement, textBodyWork, textCapacity, textTransitLicense, textChassis, textEngine);
-            btDelete.Click += (sender, e) => DeleteVehicle_CLick(headerInfo);
+            btDelete.Click += (sender, e) => DeleteVehicle_Click(headerInfo);
 
             return view;
         }
 
-        private void DeleteVehicle_CLick(Vehicle info)
+        private void DeleteVehicle_Click(Vehicle info)
         {
             Android.Support.V7.App.AlertDialog.Builder alert = new Android.Support.V7.App.AlertDialog.Builder(_activity);
             alert.SetTitle("Esta seguro!");
