@@ -93,7 +93,6 @@ namespace Soldera.Droid
                     // home while offline.
                     if (resUser.Successful)
                     {
-                        List<Soldera.Models.Phs.Ph> mPhone = resUser.Result.PhsResident;
                         SolderaApp.currentUser = resUser.Result;
                     }
 				}

@@ -95,7 +95,6 @@ namespace Soldera.Droid.Adapters
         /// </summary>
         private void spinnerCompany_ItemSelected(AdditionalService info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            var SpinnerCompany = sender as Spinner;
             switch (e.Position)
             {
                 case 0:
@@ -125,7 +124,6 @@ namespace Soldera.Droid.Adapters
         /// </summary>
         private void spinnerAS_ItemSelected(AdditionalService info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            var SpinnerAdultType = sender as Spinner;
             switch (e.Position)
             {
                 case 0:

@@ -81,7 +81,6 @@ namespace Soldera.Droid.Adapters
         /// </summary>
         private void spinnerAdult_ItemSelected(Resident info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            var SpinnerAdultType = sender as Spinner;
             switch (e.Position)
             {
                 case 0:

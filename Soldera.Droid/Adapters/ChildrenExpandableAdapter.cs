@@ -49,7 +49,6 @@ namespace Soldera.Droid.Adapters
         }
         public override View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent)
         {
-            var spinner = gendertype;
             var item = listGroup[groupPosition];
             // The handlers get the list entry itself, not a copy, so later spinner or edit changes
             // mutate this row's object in listGroup.
@@ -58,7 +57,7 @@ namespace Soldera.Droid.Adapters
             var child = _activity.LayoutInflater.Inflate(Resource.Layout.row_child, parent, false);
             var editChildren = child.FindViewById<ImageButton>(Resource.Id.btnChildEdit);
             var deleteChildren = child.FindViewById<ImageButton>(Resource.Id.btnChildDelete);
-            spinner = child.FindViewById<Spinner>(Resource.Id.spinnerChildren);
+            var spinner = child.FindViewById<Spinner>(Resource.Id.spinnerChildren);
             spinner.ItemSelected += (sender, e) => spinnerChildren_ItemSelected(item, sender, e);
             var adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.propertiesGenderTypes, Android.Resource.Layout.SimpleSpinnerItem);
             adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
@@ -66,7 +65,6 @@ namespace Soldera.Droid.Adapters
             // Spinner index is the enum value minus one; a GenderType of 1 selects position 0. A
             // value of 0 would give -1.
             spinner.SetSelection((int)item.GenderType - 1);
-            var edit_children = child.FindViewById<ImageButton>(Resource.Id.btnChildEdit);
             // The edit handler reads this form's own fields.
             var textname = child.FindViewById<EditText>(Resource.Id.editName);
             var textsurname = child.FindViewById<EditText>(Resource.Id.editSurname);
@@ -85,7 +83,6 @@ namespace Soldera.Droid.Adapters
 
         void spinnerChildren_ItemSelected(Resident info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            Spinner spinner = (Spinner)sender;
             switch (e.Position)
             {
                 case 0:
@@ -113,18 +110,15 @@ namespace Soldera.Droid.Adapters
         }
         async void Delete(Resident info)
         {
-
-            APIResponse<bool> docResponse;
             var resServAcc = new ResidentsServiceAccess(SolderaApp.PHAPIURL)
             {
                 AuthToken = SolderaApp.ServiceAppSecret
             };
 
-            APIResponse<bool> docResidents =
+            APIResponse<bool> response =
                 await resServAcc.DeleteResident(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
 
-            docResponse = docResidents;
-            if (docResponse.Result)
+            if (response.Result)
             {
                 Toast.MakeText(_activity, "Se elimino el residente", ToastLength.Short).Show();
                 // Reopens the properties screen with request code 3 only after the service reports
@@ -154,13 +148,11 @@ namespace Soldera.Droid.Adapters
                 AuthToken = SolderaApp.ServiceAppSecret
             };
 
-            APIResponse<bool> docResponse;
-            APIResponse<bool> docResidents =
+            APIResponse<bool> response =
                 await resServAcc.EditResident(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
 
-            docResponse = docResidents;
             // The success toast and navigation happen only after the service reports success.
-            if (docResponse.Result)
+            if (response.Result)
             {
                 Toast.MakeText(_activity, "Se edito el residente", ToastLength.Short).Show();
                 _activity.StartActivityForResult(typeof(PropertiesActivity), 3);

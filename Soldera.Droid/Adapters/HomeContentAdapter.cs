@@ -50,7 +50,6 @@ namespace Soldera.Droid.Adapters
 			var content = lstContents[position];
 
 			var logourl = content.ContentCategory.IconUrl;
-			var contentUrl = content.ContentCategory.MediaUrl;
 
 			// Even rows use the coloured-frame layout. Odd rows use the inverted layout, which
 			// also shows the category icon.

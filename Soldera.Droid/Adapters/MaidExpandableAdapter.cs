@@ -48,12 +48,11 @@ namespace Soldera.Droid.Adapters
         }
         public override View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent)
         {
-            var spinner = gendertype;
             var item = listGroup[groupPosition];
             // The handlers get the list entry itself, so edits and spinner choices change this
             // row's object held in listGroup.
             var maid = _activity.LayoutInflater.Inflate(Resource.Layout.row_maid, parent, false);
-            spinner = maid.FindViewById<Spinner>(Resource.Id.spinnermaid);
+            var spinner = maid.FindViewById<Spinner>(Resource.Id.spinnermaid);
             spinner.ItemSelected += (sender, e) => spinnerMaid_ItemSelected(item, sender, e);
             var adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.propertiesGenderTypes, Android.Resource.Layout.SimpleSpinnerItem);
             adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
@@ -62,7 +61,6 @@ namespace Soldera.Droid.Adapters
             // propertiesGenderTypes.
             spinner.SetSelection((int)item.GenderType - 1);
             var editMaid = maid.FindViewById<ImageButton>(Resource.Id.btnMaidEdit);
-            var edit_Maid = maid.FindViewById<ImageButton>(Resource.Id.btnMaidEdit);
             var deleteMaid = maid.FindViewById<ImageButton>(Resource.Id.btnMaidDelete);
             // The edit handler reads this form's own fields.
             var textname = maid.FindViewById<EditText>(Resource.Id.maidName);
@@ -77,14 +75,13 @@ namespace Soldera.Droid.Adapters
             textphone.Text = item.Phone;
             // The view is newly inflated each time, so each button gets one fresh handler per
             // build.
-            edit_Maid.Click += (sender, e) => EditMaid_Click(item, textname, textsurname, textdocument, textage, textphone);
+            editMaid.Click += (sender, e) => EditMaid_Click(item, textname, textsurname, textdocument, textage, textphone);
             deleteMaid.Click += (sender, e) => DeleteMaid_Click(item);
             return maid;
         }
 
         void spinnerMaid_ItemSelected(Resident info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            Spinner spinner = (Spinner)sender;
             switch (e.Position)
             {
                 case 0:
@@ -110,18 +107,15 @@ namespace Soldera.Droid.Adapters
         }
         async void Delete(Resident info)
         {
-
-            APIResponse<bool> docResponse;
             var resServAcc = new ResidentsServiceAccess(SolderaApp.PHAPIURL)
             {
                 AuthToken = SolderaApp.ServiceAppSecret
             };
 
-            APIResponse<bool> docResidents =
+            APIResponse<bool> response =
                 await resServAcc.DeleteResident(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
 
-            docResponse = docResidents;
-            if (docResponse.Result)
+            if (response.Result)
             {
                 Toast.MakeText(_activity, "Se elimino el residente", ToastLength.Short).Show();
                 // Navigates back to the properties screen with request code 3 only when deletion
@@ -150,13 +144,11 @@ namespace Soldera.Droid.Adapters
             {
                 AuthToken = SolderaApp.ServiceAppSecret
             };
-            APIResponse<bool> docResponse;
-            APIResponse<bool> docResidents =
+            APIResponse<bool> response =
                 await resServAcc.EditResident(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
 
-            docResponse = docResidents;
             // Confirmation and navigation come only when the edit succeeds.
-            if (docResponse.Result)
+            if (response.Result)
             {
                 Toast.MakeText(_activity, "Se edito el residente", ToastLength.Short).Show();
                 _activity.StartActivityForResult(typeof(PropertiesActivity), 3);

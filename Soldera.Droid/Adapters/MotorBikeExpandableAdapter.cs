@@ -49,13 +49,11 @@ namespace Soldera.Droid.Adapters
         }
         public override View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent)
         {
-            var spinner = serviceType;
-            var spinner_gas = gasType;
             var item = listGroup[groupPosition];
             // The handlers get the list entry itself, so spinner and edit changes modify this
             // row's object in listGroup.
             var car = _activity.LayoutInflater.Inflate(Resource.Layout.row_car, parent, false);
-            spinner = car.FindViewById<Spinner>(Resource.Id.spinnerServiceType);
+            var spinner = car.FindViewById<Spinner>(Resource.Id.spinnerServiceType);
             spinner.ItemSelected += (sender, e) => spinnerService_ItemSelected(item, sender, e);
             var adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.serviceTypeArray, Android.Resource.Layout.SimpleSpinnerItem);
             adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
@@ -64,7 +62,7 @@ namespace Soldera.Droid.Adapters
             // order.
             spinner.SetSelection((int)item.Service - 1);
 
-            spinner_gas = car.FindViewById<Spinner>(Resource.Id.spinnerGasType);
+            var spinner_gas = car.FindViewById<Spinner>(Resource.Id.spinnerGasType);
             spinner_gas.ItemSelected += (sender, e) => spinnerGas_ItemSelected(item, sender, e);
             var adapter_gas = ArrayAdapter.CreateFromResource(_activity, Resource.Array.gastypeArray, Android.Resource.Layout.SimpleSpinnerItem);
             adapter_gas.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
@@ -104,7 +102,6 @@ namespace Soldera.Droid.Adapters
 
         void spinnerGas_ItemSelected(Vehicle info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            Spinner spinner = (Spinner)sender;
             switch (e.Position)
             {
                 case 0:
@@ -129,7 +126,6 @@ namespace Soldera.Droid.Adapters
 
         void spinnerService_ItemSelected(Vehicle info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            Spinner spinner = (Spinner)sender;
             switch (e.Position)
             {
                 case 0:
@@ -152,18 +148,15 @@ namespace Soldera.Droid.Adapters
         }
         async void Delete(Vehicle info)
         {
-
-            APIResponse<bool> docResponse;
             var vhcServAcc = new VehicleServiceAccess(SolderaApp.PHAPIURL)
             {
                 AuthToken = SolderaApp.ServiceAppSecret
             };
 
-            APIResponse<bool> docVehicle =
+            APIResponse<bool> response =
                 await vhcServAcc.DeleteVehicle(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
 
-            docResponse = docVehicle;
-            if (docResponse.Result)
+            if (response.Result)
             {
                 Toast.MakeText(_activity, "Se Elimino la moto", ToastLength.Short).Show();
                 // Returns to the properties screen with request code 3 only when deletion
@@ -197,13 +190,11 @@ namespace Soldera.Droid.Adapters
                 AuthToken = SolderaApp.ServiceAppSecret
             };
 
-            APIResponse<bool> docResponse;
-            APIResponse<bool> docVehicle =
+            APIResponse<bool> response =
                 await vhcServAcc.EditVehicle(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
 
-            docResponse = docVehicle;
             // Toast and navigation happen only when the edit succeeds.
-            if (docResponse.Result)
+            if (response.Result)
             {
                 Toast.MakeText(_activity, "Se edito la moto", ToastLength.Short).Show();
                 _activity.StartActivityForResult(typeof(PropertiesActivity), 3);

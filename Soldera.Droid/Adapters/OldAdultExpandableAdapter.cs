@@ -120,9 +120,6 @@ namespace Soldera.Droid.Adapters
 		}
 		void spinnerOldAdult_ItemSelected(Resident info, object sender, AdapterView.ItemSelectedEventArgs e)
 		{
-			var spinner = sender as Spinner;
-
-
 			// Positions 0, 1 and 2 map to Male, Female and Other. Any other position leaves
 			// GenderType as it was.
 			switch (e.Position)

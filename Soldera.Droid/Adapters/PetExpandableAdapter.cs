@@ -51,13 +51,12 @@ namespace Soldera.Droid.Adapters
 
         public override View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent)
         {
-            var detallePedido = typePet;
             var headerInfo = listGroup[groupPosition];
             // Handlers act on the pet of the group they were wired from.
             // convertView is never reused; a fresh form is inflated on every call, so each new
             // view gets its own fresh handlers.
             View view = _activity.LayoutInflater.Inflate(Resource.Layout.PetItem, parent, false);
-            detallePedido = view.FindViewById<Spinner>(Resource.Id.spinnerUpPet);
+            var detallePedido = view.FindViewById<Spinner>(Resource.Id.spinnerUpPet);
             detallePedido.ItemSelected += (sender, e) => spinnerPet_ItemSelected(headerInfo, sender, e);
             var adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.petArray, Android.Resource.Layout.SimpleSpinnerItem);
             adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
@@ -105,7 +104,6 @@ namespace Soldera.Droid.Adapters
 
         private void spinnerPet_ItemSelected(Pet info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            Spinner spinner = sender as Spinner;
             // Positions follow the order of the petArray resource; a position above 5 leaves
             // PetType unchanged.
             switch (e.Position)

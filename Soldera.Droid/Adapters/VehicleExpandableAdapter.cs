@@ -53,16 +53,12 @@ namespace Soldera.Droid.Adapters
 
         public override View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent)
         {
-            var tipoVehiculo = typeVehicle;
-            var servicio = typeService;
-            var gas = typeGas;
-
             var headerInfo = listGroup[groupPosition];
             // The handlers get the list entry itself, so edit, delete and spinner changes alter
             // this row's vehicle in listGroup.
 
             View view = _activity.LayoutInflater.Inflate(Resource.Layout.VehiclesItem, parent, false);
-            tipoVehiculo = view.FindViewById<Spinner>(Resource.Id.spinnerVehicle);
+            var tipoVehiculo = view.FindViewById<Spinner>(Resource.Id.spinnerVehicle);
             tipoVehiculo.ItemSelected += (sender, e) => spinnerVehicle_ItemSelected(headerInfo, sender, e);
             var adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.spinnerVehicle, Android.Resource.Layout.SimpleSpinnerItem);
             adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
@@ -71,7 +67,7 @@ namespace Soldera.Droid.Adapters
             // of 2 selects position 1. A value of 0 gives -1.
             tipoVehiculo.SetSelection((int)headerInfo.vehicleTypes - 1);
 
-            servicio = view.FindViewById<Spinner>(Resource.Id.spinnerService);
+            var servicio = view.FindViewById<Spinner>(Resource.Id.spinnerService);
             // Setting the adapter and selection after wiring ItemSelected lets the spinner fire
             // this handler, which writes the matching value back into the vehicle.
             servicio.ItemSelected += (sender, e) => spinnerService_ItemSelected(headerInfo, sender, e);
@@ -80,7 +76,7 @@ namespace Soldera.Droid.Adapters
             servicio.Adapter = adapter1;
             servicio.SetSelection((int)headerInfo.Service - 1);
 
-            gas = view.FindViewById<Spinner>(Resource.Id.spinnerGasVehicle);
+            var gas = view.FindViewById<Spinner>(Resource.Id.spinnerGasVehicle);
             gas.ItemSelected += (sender, e) => spinnerGas_ItemSelected(headerInfo, sender, e);
             var adapter2 = ArrayAdapter.CreateFromResource(_activity, Resource.Array.gasSpinner, Android.Resource.Layout.SimpleSpinnerItem);
             adapter2.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
@@ -178,8 +174,6 @@ namespace Soldera.Droid.Adapters
 
         private void spinnerVehicle_ItemSelected(Vehicle info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            Spinner spinner = sender as Spinner;
-
             // Positions follow the order of the spinnerVehicle resource; any other position leaves
             // vehicleTypes unchanged.
             switch (e.Position)
@@ -210,8 +204,6 @@ namespace Soldera.Droid.Adapters
 
         private void spinnerService_ItemSelected(Vehicle info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            Spinner spinner = sender as Spinner;
-
             // Positions follow the order of the spinnerServices resource: 0 is Public, 1 is
             // Private.
             switch (e.Position)
@@ -232,7 +224,6 @@ namespace Soldera.Droid.Adapters
        
             private void spinnerGas_ItemSelected(Vehicle info, object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            Spinner spinner = sender as Spinner;
             // Positions follow the order of the gasSpinner resource; a position above 4 leaves Gas
             // unchanged.
             switch (e.Position)
