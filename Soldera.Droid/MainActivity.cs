@@ -55,9 +55,9 @@ namespace Soldera.Droid
             Animation anim = AnimationUtils.LoadAnimation(this, Resource.Animation.loading_animation);
 
             anim.RepeatMode = RepeatMode.Reverse;
-            // -1 repeats forever with Reverse, so the logo pulses back and forth until the
+            // Infinite repeats forever with Reverse, so the logo pulses back and forth until the
             // activity finishes.
-            anim.RepeatCount = -1;
+            anim.RepeatCount = Animation.Infinite;
 
             var imgLoading = FindViewById<ImageView>(Resource.Id.img_loading);
 

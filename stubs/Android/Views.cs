@@ -124,6 +124,7 @@ namespace Android.Views.Animations
 
 	public class Animation : Java.Lang.Object
 	{
+		public const int Infinite = -1;
 		internal Animation(string name) { Name = name; }
 		internal string Name { get; }
 		public RepeatMode RepeatMode { get; set; }
