@@ -82,9 +82,9 @@ namespace Soldera.Droid.Adapters
 				getMessages();
 				getBinnacle();
 				// Counts messages that are unread by the current user.
-				int msg = MsgLst.Count(x => x.HasUnRead(SolderaApp.currentUser.UserId));
-				int gt = guardLst.Count(y => (y.State == GuardRequestStates.PreselectedAccepted || y.State == GuardRequestStates.PreselectedPending));
-				item.FindViewById<TextView>(Resource.Id.numUnreadMessage).Text = msg.ToString();
+				int unreadMessages = MsgLst.Count(x => x.HasUnRead(SolderaApp.currentUser.UserId));
+				int preselectedRequests = guardLst.Count(y => (y.State == GuardRequestStates.PreselectedAccepted || y.State == GuardRequestStates.PreselectedPending));
+				item.FindViewById<TextView>(Resource.Id.numUnreadMessage).Text = unreadMessages.ToString();
 				return item;
 			}
 			
@@ -105,8 +105,8 @@ namespace Soldera.Droid.Adapters
 		}
 		private async void getBinnacle()
 		{
-			var messages = await SolderaApp.GetResidentGuardRequests();
-			guardLst = messages;
+			var guardRequests = await SolderaApp.GetResidentGuardRequests();
+			guardLst = guardRequests;
 		}
 
 		public override long GetItemId(int position)

@@ -213,9 +213,9 @@ namespace Soldera.Droid.Adapters
         {
             var group = _activity.LayoutInflater.Inflate(Resource.Layout.row_bike, parent, false);            
             var item = listGroup[groupPosition];
-            TextView nameMaid = group.FindViewById<TextView>(Resource.Id.itembikePlate);
+            TextView txtPlates = group.FindViewById<TextView>(Resource.Id.itembikePlate);
             // Group header shows only the plate, so two bikes with the same plates look identical.
-            nameMaid.Text = item.Plates;
+            txtPlates.Text = item.Plates;
             return group;
         }
         public override bool IsChildSelectable(int groupPosition, int childPosition)

@@ -105,12 +105,12 @@ namespace Soldera.Droid.Adapters
 		/// </summary>
 		private async void Delete(Resident info)
 		{
-			var propertymodel = new Soldera.SA.PHSA.ResidentsServiceAccess(SolderaApp.PHAPIURL)
+			var residentmodel = new Soldera.SA.PHSA.ResidentsServiceAccess(SolderaApp.PHAPIURL)
 			{
 				AuthToken = SolderaApp.ServiceAppSecret
 			};
 			//Result
-			var result = await propertymodel.DeleteResident(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
+			var result = await residentmodel.DeleteResident(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
 
 			if (result.Result)
 			{

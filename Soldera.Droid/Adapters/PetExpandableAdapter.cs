@@ -56,14 +56,14 @@ namespace Soldera.Droid.Adapters
             // convertView is never reused; a fresh form is inflated on every call, so each new
             // view gets its own fresh handlers.
             View view = _activity.LayoutInflater.Inflate(Resource.Layout.PetItem, parent, false);
-            var detallePedido = view.FindViewById<Spinner>(Resource.Id.spinnerUpPet);
-            detallePedido.ItemSelected += (sender, e) => spinnerPet_ItemSelected(headerInfo, sender, e);
+            var spinner = view.FindViewById<Spinner>(Resource.Id.spinnerUpPet);
+            spinner.ItemSelected += (sender, e) => spinnerPet_ItemSelected(headerInfo, sender, e);
             var adapter = ArrayAdapter.CreateFromResource(_activity, Resource.Array.petArray, Android.Resource.Layout.SimpleSpinnerItem);
             adapter.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
-            detallePedido.Adapter = adapter;
+            spinner.Adapter = adapter;
             // PetType values are taken as starting at 1 while spinner positions start at 0, so a
             // type of 3 selects position 2. A type of 0 gives -1.
-            detallePedido.SetSelection((int)headerInfo.PetType - 1);
+            spinner.SetSelection((int)headerInfo.PetType - 1);
             var btEdit = view.FindViewById<ImageButton>(Resource.Id.petEditButton);
             var btDelete = view.FindViewById<ImageButton>(Resource.Id.petDeleteButton);
             var textBreed = view.FindViewById<EditText>(Resource.Id.textBreedPet);
@@ -92,10 +92,10 @@ namespace Soldera.Droid.Adapters
         private async void Delete(Pet info)
         {
             PetsServiceAccess petsService = new PetsServiceAccess(SolderaApp.PHAPIURL) { AuthToken = SolderaApp.ServiceAppSecret };
-            APIResponse<bool> propertyEditResponse = await petsService.DeletePet(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
+            APIResponse<bool> response = await petsService.DeletePet(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
             // The toast and the return to PropertiesActivity happen only when the service reports
             // true.
-            if (propertyEditResponse.Result == true)
+            if (response.Result == true)
             {
                 Toast.MakeText(_activity, "Se elimino la mascota", ToastLength.Long).Show();
                 _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
@@ -136,9 +136,9 @@ namespace Soldera.Droid.Adapters
             info.Name = textName.Text;
             PetsServiceAccess petsService = new PetsServiceAccess(SolderaApp.PHAPIURL) { AuthToken = SolderaApp.ServiceAppSecret };
 
-            APIResponse<bool> propertyEditResponse = await petsService.EditPet(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
+            APIResponse<bool> response = await petsService.EditPet(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
             // The success toast and navigation run only when the service reports true.
-            if (propertyEditResponse.Result == true)
+            if (response.Result == true)
             {
                 Toast.MakeText(_activity, "Se edito la mascota", ToastLength.Long).Show();
                 _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
@@ -164,8 +164,8 @@ namespace Soldera.Droid.Adapters
         {
             View view = _activity.LayoutInflater.Inflate(Resource.Layout.PetHeader, parent, false);
             Pet pet = listGroup[groupPosition];
-            TextView txt1 = view.FindViewById<TextView>(Resource.Id.petHeader);
-            txt1.Text = pet.Name;
+            TextView txtName = view.FindViewById<TextView>(Resource.Id.petHeader);
+            txtName.Text = pet.Name;
             return view;
         }
 

@@ -40,8 +40,8 @@ namespace Soldera.Droid.Adapters
             // This reuses the PetHeader layout and its petHeader TextView.
             View view = _activity.LayoutInflater.Inflate(Resource.Layout.PetHeader, parent, false);
             Vehicle vehicle = lsVehicle[position];
-            TextView txt1 = view.FindViewById<TextView>(Resource.Id.petHeader);
-            txt1.Text = string.Format("{0}", vehicle.Plates);
+            TextView txtPlates = view.FindViewById<TextView>(Resource.Id.petHeader);
+            txtPlates.Text = string.Format("{0}", vehicle.Plates);
             return view;
         }
 

@@ -128,11 +128,11 @@ namespace Soldera.Droid.Adapters
 
         private async void Delete(Vehicle info)
         {
-            VehicleServiceAccess vehicleEdit = new VehicleServiceAccess(SolderaApp.PHAPIURL) { AuthToken = SolderaApp.ServiceAppSecret };
-            APIResponse<bool> propertyEditResponse = await vehicleEdit.DeleteVehicle(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
+            VehicleServiceAccess vehicleService = new VehicleServiceAccess(SolderaApp.PHAPIURL) { AuthToken = SolderaApp.ServiceAppSecret };
+            APIResponse<bool> response = await vehicleService.DeleteVehicle(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
             // The toast and the return to PropertiesActivity happen only when the delete returns
             // true.
-            if (propertyEditResponse.Result == true)
+            if (response.Result == true)
             {
                 Toast.MakeText(_activity, "Se elimino el vehiculo", ToastLength.Long).Show();
                 _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
@@ -160,11 +160,11 @@ namespace Soldera.Droid.Adapters
             info.TransitLicense = textTransitLicense.Text;
             info.Chassis = textChassis.Text;
             info.Engine = textEngine.Text;
-            VehicleServiceAccess vehicleEdit = new VehicleServiceAccess(SolderaApp.PHAPIURL) { AuthToken = SolderaApp.ServiceAppSecret };
+            VehicleServiceAccess vehicleService = new VehicleServiceAccess(SolderaApp.PHAPIURL) { AuthToken = SolderaApp.ServiceAppSecret };
 
-            APIResponse<bool> propertyEditResponse = await vehicleEdit.EditVehicle(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
+            APIResponse<bool> response = await vehicleService.EditVehicle(SolderaApp.currentUser.PhsResident.FirstOrDefault().PhId, info);
             // The toast and navigation run only when the service takes the change.
-            if (propertyEditResponse.Result == true)
+            if (response.Result == true)
             {
                 Toast.MakeText(_activity, "Se edito el vehículo ", ToastLength.Long).Show();
                 _activity.StartActivityForResult(typeof(PropertiesActivity), 3);
@@ -270,9 +270,9 @@ namespace Soldera.Droid.Adapters
         {
             // The group header reuses the pet header layout and shows only the plates.
             View view = _activity.LayoutInflater.Inflate(Resource.Layout.PetHeader, parent, false);
-            Vehicle Vehicle = listGroup[groupPosition];
-            TextView txt1 = view.FindViewById<TextView>(Resource.Id.petHeader);
-            txt1.Text = Vehicle.Plates;
+            Vehicle vehicle = listGroup[groupPosition];
+            TextView txtPlates = view.FindViewById<TextView>(Resource.Id.petHeader);
+            txtPlates.Text = vehicle.Plates;
             return view;
         }
 

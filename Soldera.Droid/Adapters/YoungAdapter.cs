@@ -39,11 +39,11 @@ namespace Soldera.Droid.Adapters
         {
             // A new row is inflated on each call because convertView is not reused.
             View view = _activity.LayoutInflater.Inflate(Resource.Layout.TmpMembersHeader, parent, false);
-            Resident residents = lstResidents[position];
-            TextView txt1 = view.FindViewById<TextView>(Resource.Id.tmpMembersHeader);
+            Resident resident = lstResidents[position];
+            TextView txtNames = view.FindViewById<TextView>(Resource.Id.tmpMembersHeader);
             // A null Name or Surname is formatted as empty text, leaving only the space between
             // the parts.
-            txt1.Text = string.Format("{0} {1}", residents.Name, residents.Surname);
+            txtNames.Text = string.Format("{0} {1}", resident.Name, resident.Surname);
             return view;
         }
 
